@@ -5,10 +5,7 @@ using System.Threading.Channels;
 using uniffi.player;
 using NativeDisplayEnvironment = uniffi.player.DisplayEnvironment;
 using NativeSubtitleCue = uniffi.player.SubtitleCue;
-using NativeSubtitleTrack = uniffi.player.SubtitleTrack;
-using NativePlayerState = uniffi.player.PlayerState;
 using NativePlayerEvent = uniffi.player.PlayerEvent;
-using NativeDecoderSelection = uniffi.player.DecoderSelection;
 
 namespace VPlayer.Core;
 

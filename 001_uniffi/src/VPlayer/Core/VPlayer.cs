@@ -58,6 +58,7 @@ public sealed class VPlayer : IDisposable
 		get
 		{
 			var value = player.Stats();
+			var activity = value.enhancement;
 			var playbackStats = new PlaybackStats(
 				value.decodeMode, value.videoCodec, value.audioCodec, value.width, value.height, value.fps,
 				value.renderedFrames, value.droppedFrames, value.avSyncMs, value.colorOutput, value.dolbyVision)
@@ -69,24 +70,23 @@ public sealed class VPlayer : IDisposable
 				BitDepth = value.bitDepth,
 				EdrHeadroom = value.edrHeadroom,
 				ActiveQuality = (QualityPreset)value.activeQualityPreset,
-				SkippedPresentTicks = value.skippedPresentTicks
+				SkippedPresentTicks = value.skippedPresentTicks,
+				Enhancement = activity is null ? null : new EnhancementActivity(
+					(UpscalerPreset)activity.requestedUpscaler,
+					(UpscalerPreset)activity.effectiveUpscaler,
+					activity.upscalerBypassedNoScale,
+					activity.upscalerBypassedRatio,
+					activity.upscalerDowngraded,
+					activity.animeRestore,
+					activity.animeRestoreBypassedHdr,
+					activity.sharpenStrength,
+					activity.clarityStrength,
+					activity.debandActive,
+					(DebandMode)activity.debandMode,
+					activity.chromaActive,
+					activity.chromaBypassedFormat,
+					activity.failedHooks)
 			};
-			var activity = value.enhancement;
-			playbackStats.Enhancement = activity is null ? null : new EnhancementActivity(
-				(UpscalerPreset)activity.requestedUpscaler,
-				(UpscalerPreset)activity.effectiveUpscaler,
-				activity.upscalerBypassedNoScale,
-				activity.upscalerBypassedRatio,
-				activity.upscalerDowngraded,
-				activity.animeRestore,
-				activity.animeRestoreBypassedHdr,
-				activity.sharpenStrength,
-				activity.clarityStrength,
-				activity.debandActive,
-				(DebandMode)activity.debandMode,
-				activity.chromaActive,
-				activity.chromaBypassedFormat,
-				activity.failedHooks);
 			return playbackStats;
 		}
 	}
@@ -514,7 +514,7 @@ public sealed class VPlayer : IDisposable
 					player.Publish(() => { if (first.tag == player.MediaRevision) player.FirstFramePresented?.Invoke(first.tag); });
 					break;
 				case uniffi.player.PlayerEvent.CustomShaderFailed shader:
-					var kind = shader.kind == uniffi.player.CustomShaderFailureKind.Compilation
+					var kind = shader.kind == uniffi.player.CustomShaderFailureKind.Parse
 						? CustomShaderFailureKind.Compilation
 						: CustomShaderFailureKind.Runtime;
 					player.Publish(() => player.CustomShaderFailed?.Invoke(new CustomShaderFailure(shader.id, shader.fileName, kind, shader.signature)));

@@ -5,28 +5,6 @@ using System.Runtime.CompilerServices;
 namespace uniffi.player;
 
 /// <summary>
-/// Closed set of engine events. Each variant goes on the wire as a 4-byte tag (StateChanged=1
-/// through CustomShaderFailed=14) followed by its fields in declaration order. A new variant needs
-/// a matching case in Read, AllocationSize and Write, all using the same tag.
-/// </summary>
-public record PlayerEvent {
-    public record StateChanged(PlaybackState @state, string? @reason) : PlayerEvent {}
-    public record MediaInfoReady(MediaInfo @info) : PlayerEvent {}
-    public record TracksChanged(List<TrackInfo> @tracks) : PlayerEvent {}
-    public record VideoSizeChanged(uint @width, uint @height, double @dar) : PlayerEvent {}
-    public record SeekCompleted(long @positionMs) : PlayerEvent {}
-    public record BufferingProgress(float @percent) : PlayerEvent {}
-    public record EndOfFile : PlayerEvent {}
-    public record Error(PlayerException @error) : PlayerEvent {}
-    public record HwDecodeFallback(string @reason) : PlayerEvent {}
-    public record QualityAutoDowngraded(QualityPreset @preset, string @reason) : PlayerEvent {}
-    public record UnsupportedHdrFormat(string @format, string @detail) : PlayerEvent {}
-    public record FirstFramePresented(ulong @tag) : PlayerEvent {}
-    public record ShaderHookDisabled(ulong @signature) : PlayerEvent {}
-    public record CustomShaderFailed(ulong @id, string @fileName, CustomShaderFailureKind @kind, ulong? @signature) : PlayerEvent {}
-}
-
-/// <summary>
 /// Read, AllocationSize and Write must agree on tag numbers and field order. If one of them drifts,
 /// every byte after that point in the buffer is misread.
 /// </summary>

@@ -86,7 +86,7 @@ internal record PlayerEvent : IEquatable<PlayerEvent>
     {
     }
 
-    public record StateChanged(PlaybackState state, string reason) : PlayerEvent, IEquatable<StateChanged>
+    public record StateChanged(PlaybackState state, string? reason) : PlayerEvent, IEquatable<StateChanged>
     {
         protected override Type EqualityContract
         {
@@ -97,7 +97,7 @@ internal record PlayerEvent : IEquatable<PlayerEvent>
         }
 
         public PlaybackState state { get; init; } = state;
-        public string reason { get; init; } = reason;
+        public string? reason { get; init; } = reason;
 
         public override string ToString()
         {
@@ -169,7 +169,7 @@ internal record PlayerEvent : IEquatable<PlayerEvent>
         /// Outputs follow positional order (state, reason); positional patterns and tuple
         /// deconstruction rely on this order.
         /// </summary>
-        public void Deconstruct(out PlaybackState state, out string reason)
+        public void Deconstruct(out PlaybackState state, out string? reason)
         {
             state = this.state;
             reason = this.reason;

@@ -3,21 +3,6 @@ using System.Runtime.CompilerServices;
 
 namespace uniffi.player;
 
-/// <summary>
-/// Member order fixes the wire value. Write sends ordinal plus one (Low=1 through Auto=5), so
-/// reordering or inserting members changes what the engine receives.
-/// </summary>
-public enum QualityPreset {
-    
-    Low,
-    Medium,
-    High,
-    Performance,
-    
-    Auto
-}
-
-
 internal class FfiConverterTypeQualityPreset: FfiConverterRustBuffer<QualityPreset>
 {
     public static FfiConverterTypeQualityPreset INSTANCE = new FfiConverterTypeQualityPreset();

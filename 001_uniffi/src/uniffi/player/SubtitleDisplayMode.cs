@@ -3,24 +3,13 @@ using System.Runtime.CompilerServices;
 
 namespace uniffi.player;
 
-/// <summary>
-/// Wire values are Full=1 and BilingualOnly=2. Member order must stay fixed.
-/// </summary>
-public enum SubtitleDisplayMode {
-    
-    Full,
-    
-    BilingualOnly
-}
-
-
 internal class FfiConverterTypeSubtitleDisplayMode: FfiConverterRustBuffer<SubtitleDisplayMode>
 {
     public static FfiConverterTypeSubtitleDisplayMode INSTANCE = new FfiConverterTypeSubtitleDisplayMode();
 
     public override SubtitleDisplayMode Read(BigEndianStream stream)
     {
-        // Wire 0 or anything above 2 maps to an undefined member and throws.
+        // Wire 0 or anything above 4 maps to an undefined member and throws.
         var value = stream.ReadInt() - 1;
         if (Enum.IsDefined(typeof(SubtitleDisplayMode), value))
         {

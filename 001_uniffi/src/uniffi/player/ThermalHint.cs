@@ -3,18 +3,6 @@ using System.Runtime.CompilerServices;
 
 namespace uniffi.player;
 
-/// <summary>
-/// Wire values run Nominal=1 through Critical=4, in member order. Do not reorder.
-/// </summary>
-public enum ThermalHint {
-    
-    Nominal,
-    Moderate,
-    High,
-    Critical
-}
-
-
 internal class FfiConverterTypeThermalHint: FfiConverterRustBuffer<ThermalHint>
 {
     public static FfiConverterTypeThermalHint INSTANCE = new FfiConverterTypeThermalHint();

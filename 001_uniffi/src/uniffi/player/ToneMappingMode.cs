@@ -3,23 +3,13 @@ using System.Runtime.CompilerServices;
 
 namespace uniffi.player;
 
-/// <summary>
-/// Wire values are Off=1 and OpenSource=2. Member order must stay fixed.
-/// </summary>
-public enum ToneMappingMode {
-    
-    Off,
-    OpenSource
-}
-
-
 internal class FfiConverterTypeToneMappingMode: FfiConverterRustBuffer<ToneMappingMode>
 {
     public static FfiConverterTypeToneMappingMode INSTANCE = new FfiConverterTypeToneMappingMode();
 
     public override ToneMappingMode Read(BigEndianStream stream)
     {
-        // Anything but 1 or 2 fails IsDefined and throws.
+        // Anything outside 1..5 fails IsDefined and throws.
         var value = stream.ReadInt() - 1;
         if (Enum.IsDefined(typeof(ToneMappingMode), value))
         {

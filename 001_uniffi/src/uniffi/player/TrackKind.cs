@@ -3,23 +3,13 @@ using System.Runtime.CompilerServices;
 
 namespace uniffi.player;
 
-/// <summary>
-/// Wire values are Audio=1 and Subtitle=2. Reordering members swaps them.
-/// </summary>
-public enum TrackKind {
-    
-    Audio,
-    Subtitle
-}
-
-
 internal class FfiConverterTypeTrackKind: FfiConverterRustBuffer<TrackKind>
 {
     public static FfiConverterTypeTrackKind INSTANCE = new FfiConverterTypeTrackKind();
 
     public override TrackKind Read(BigEndianStream stream)
     {
-        // Wire values other than 1 or 2 throw.
+        // Wire values outside 1..3 throw.
         var value = stream.ReadInt() - 1;
         if (Enum.IsDefined(typeof(TrackKind), value))
         {

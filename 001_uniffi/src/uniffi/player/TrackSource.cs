@@ -3,17 +3,6 @@ using System.Runtime.CompilerServices;
 
 namespace uniffi.player;
 
-/// <summary>
-/// Wire values are Container=1, Sidecar=2, Api=3. Member order must stay fixed.
-/// </summary>
-public enum TrackSource {
-    
-    Container,
-    Sidecar,
-    Api
-}
-
-
 internal class FfiConverterTypeTrackSource: FfiConverterRustBuffer<TrackSource>
 {
     public static FfiConverterTypeTrackSource INSTANCE = new FfiConverterTypeTrackSource();

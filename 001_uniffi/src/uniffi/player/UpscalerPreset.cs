@@ -3,19 +3,6 @@ using System.Runtime.CompilerServices;
 
 namespace uniffi.player;
 
-/// <summary>
-/// Wire values run Off=1 through FilmQuality=5, in member order. Do not reorder.
-/// </summary>
-public enum UpscalerPreset {
-    
-    Off,
-    AnimeFast,
-    AnimeQuality,
-    FilmFast,
-    FilmQuality
-}
-
-
 internal class FfiConverterTypeUpscalerPreset: FfiConverterRustBuffer<UpscalerPreset>
 {
     public static FfiConverterTypeUpscalerPreset INSTANCE = new FfiConverterTypeUpscalerPreset();

@@ -28,6 +28,16 @@ internal class Player : IPlayer, IDisposable
     }
 
     /// <summary>
+    /// The listener goes to native code as a handle; the native side calls it back on its own
+    /// threads until it frees that handle.
+    /// </summary>
+    public Player(PlayerConfig config, PlayerListener listener) :
+        this(_UniffiHelpers.RustCallWithError(FfiConverterTypePlayerError.INSTANCE, (ref UniffiRustCallStatus _status) =>
+            _UniFFILib.uniffi_player_fn_constructor_player_new(FfiConverterTypePlayerConfig.INSTANCE.Lower(config), FfiConverterTypePlayerListener.INSTANCE.Lower(listener), ref _status)))
+    {
+    }
+
+    /// <summary>
     /// Runs only when no call can still be in flight, so Destroy here takes the counter from 1 to 0
     /// and frees at once. The CompareExchange guard makes this a no-op if Destroy already ran.
     /// </summary>

@@ -271,7 +271,7 @@ namespace uniffi.player
     /// subtitle titles in this module match that contract exactly, and unit
     /// tests pin that equality at the Rust level.
     /// </summary>
-    public interface IHeadlessMedia {
+    internal interface IHeadlessMedia {
         
         /// <summary>
         /// Cancel any in-flight audio decode. Safe to call more than once.
@@ -324,7 +324,7 @@ namespace uniffi.player
     /// subtitle titles in this module match that contract exactly, and unit
     /// tests pin that equality at the Rust level.
     /// </summary>
-    public class HeadlessMedia: IHeadlessMedia, IDisposable {
+    internal class HeadlessMedia: IHeadlessMedia, IDisposable {
         private int _wasDestroyed = 0;
         /// <summary>
         /// This counts one reference for the owner plus one for each call in flight. Whichever
@@ -393,7 +393,7 @@ namespace uniffi.player
         public void Cancel() {
     CallWithPointer(thisPtr => {
         
-    _UniffiHelpers.RustCall(_status =>
+    _UniffiHelpers.RustCall((ref UniffiRustCallStatus _status) =>
     {
     _UniFFILib.uniffi_player_fn_method_headlessmedia_cancel(
         thisPtr,
@@ -414,7 +414,7 @@ namespace uniffi.player
         
     // RustCallWithError turns an error status into a PlayerException, using the PlayerError
     // converter.
-    return _UniffiHelpers.RustCallWithError<PlayerException>(FfiConverterTypePlayerError.INSTANCE, _status =>
+    return _UniffiHelpers.RustCallWithError(FfiConverterTypePlayerError.INSTANCE, (ref UniffiRustCallStatus _status) =>
     {
     return _UniFFILib.uniffi_player_fn_method_headlessmedia_extract_audio(
         thisPtr,
@@ -439,7 +439,7 @@ namespace uniffi.player
     CallWithPointer(thisPtr => {
         
     // Info uses plain RustCall, so this call has no PlayerException path.
-    return _UniffiHelpers.RustCall(_status =>
+    return _UniffiHelpers.RustCall((ref UniffiRustCallStatus _status) =>
     {
     return _UniFFILib.uniffi_player_fn_method_headlessmedia_info(
         thisPtr,
@@ -455,7 +455,7 @@ namespace uniffi.player
             return FfiConverterSequenceTypeSubtitleCue.INSTANCE.Lift(
     CallWithPointer(thisPtr => {
         
-    return _UniffiHelpers.RustCallWithError<PlayerException>(FfiConverterTypePlayerError.INSTANCE, _status =>
+    return _UniffiHelpers.RustCallWithError(FfiConverterTypePlayerError.INSTANCE, (ref UniffiRustCallStatus _status) =>
     {
     return _UniFFILib.uniffi_player_fn_method_headlessmedia_read_text(
         thisPtr,
@@ -470,14 +470,14 @@ namespace uniffi.player
         /// This runs once at most, because the counter reaches zero only once.
         /// </summary>
         protected void FreeRustArcPtr() {
-            _UniffiHelpers.RustCall(_status =>
+            _UniffiHelpers.RustCall((ref UniffiRustCallStatus _status) =>
             {
                 _UniFFILib.uniffi_player_fn_free_headlessmedia(pointer, ref _status);
             });
         }
 
         protected IntPtr CloneRustArcPtr() {
-            return _UniffiHelpers.RustCall(_status =>
+            return _UniffiHelpers.RustCall((ref UniffiRustCallStatus _status) =>
             {
                 return _UniFFILib.uniffi_player_fn_clone_headlessmedia(pointer, ref _status);
             });
@@ -553,7 +553,7 @@ namespace uniffi.player
     /// future factory-instance state (caching, overrides) does not change the
     /// `HeadlessMedia` call site.
     /// </summary>
-    public interface IHeadlessMediaOpen {
+    internal interface IHeadlessMediaOpen {
         
         /// <summary>
         /// Cancel any in-progress `open()`. The blocking `open()` call itself
@@ -636,7 +636,7 @@ namespace uniffi.player
         /// </summary>
         public HeadlessMediaOpen():
             this(
-    _UniffiHelpers.RustCall(_status =>
+    _UniffiHelpers.RustCall((ref UniffiRustCallStatus _status) =>
     {
     return _UniFFILib.uniffi_player_fn_constructor_headlessmediaopen_new(
         ref _status);
@@ -645,7 +645,7 @@ namespace uniffi.player
         public void Cancel() {
     CallWithPointer(thisPtr => {
         
-    _UniffiHelpers.RustCall(_status =>
+    _UniffiHelpers.RustCall((ref UniffiRustCallStatus _status) =>
     {
     _UniFFILib.uniffi_player_fn_method_headlessmediaopen_cancel(
         thisPtr,
@@ -665,7 +665,7 @@ namespace uniffi.player
             return FfiConverterTypeHeadlessMedia.INSTANCE.Lift(
     CallWithPointer(thisPtr => {
         
-    return _UniffiHelpers.RustCallWithError<PlayerException>(FfiConverterTypePlayerError.INSTANCE, _status =>
+    return _UniffiHelpers.RustCallWithError(FfiConverterTypePlayerError.INSTANCE, (ref UniffiRustCallStatus _status) =>
     {
     return _UniFFILib.uniffi_player_fn_method_headlessmediaopen_open(
         thisPtr,
@@ -677,14 +677,14 @@ namespace uniffi.player
         
 
         protected void FreeRustArcPtr() {
-            _UniffiHelpers.RustCall(_status =>
+            _UniffiHelpers.RustCall((ref UniffiRustCallStatus _status) =>
             {
                 _UniFFILib.uniffi_player_fn_free_headlessmediaopen(pointer, ref _status);
             });
         }
 
         protected IntPtr CloneRustArcPtr() {
-            return _UniffiHelpers.RustCall(_status =>
+            return _UniffiHelpers.RustCall((ref UniffiRustCallStatus _status) =>
             {
                 return _UniFFILib.uniffi_player_fn_clone_headlessmediaopen(pointer, ref _status);
             });

@@ -255,7 +255,7 @@ internal class OnlineSubtitleMedia: IDisposable, IOnlineSubtitleMedia
 	public long Attach(string label, string format, string? language, byte[] bytes, bool secondary) {
 		return CallWithPointer(thisPtr =>
         
-        FfiConverterInt64.INSTANCE.Lift(_UniffiHelpers.RustCallWithError<PlayerException>(FfiConverterTypePlayerError.INSTANCE, (ref UniffiRustCallStatus _status) =>
+        FfiConverterInt64.INSTANCE.Lift(_UniffiHelpers.RustCallWithError(FfiConverterTypePlayerError.INSTANCE, (ref UniffiRustCallStatus _status) =>
     _UniFFILib.uniffi_player_fn_method_onlinesubtitlemedia_attach(
         thisPtr, FfiConverterString.INSTANCE.Lower(label), FfiConverterString.INSTANCE.Lower(format), FfiConverterOptionalString.INSTANCE.Lower(language), FfiConverterByteArray.INSTANCE.Lower(bytes), FfiConverterBoolean.INSTANCE.Lower(secondary), ref _status)
 ))
@@ -299,7 +299,7 @@ internal class OnlineSubtitleMedia: IDisposable, IOnlineSubtitleMedia
     /// construction failure surfaces as PlayerException, and no wrapper is created.
     /// </summary>
     public static OnlineSubtitleMedia Capture(Player player) {
-        return new OnlineSubtitleMedia(_UniffiHelpers.RustCallWithError<PlayerException>(FfiConverterTypePlayerError.INSTANCE, (ref UniffiRustCallStatus _status) =>
+        return new OnlineSubtitleMedia(_UniffiHelpers.RustCallWithError(FfiConverterTypePlayerError.INSTANCE, (ref UniffiRustCallStatus _status) =>
     _UniFFILib.uniffi_player_fn_constructor_onlinesubtitlemedia_capture(FfiConverterTypePlayer.INSTANCE.Lower(player), ref _status)
 ));
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.CompilerServices;
-using uniffi.internal_shared;
 namespace uniffi.player {
     /// <summary>
     /// Value record of live playback figures from the native engine. Record equality compares every

@@ -189,64 +189,13 @@ internal interface IAudioExtraction {
 internal interface ICoverExtraction {
     void Cancel();
     EncodedImage Capture(Player player, uint maxWidth);
-    EncodedImage Extract(string path, uint maxWidth, string cacheDirectory);
+    EncodedImage Extract(string path, uint maxWidth, string? cacheDirectory);
 }
 
 /// <summary>
-/// Unlike IAudioExtraction, these calls take no Player; HeadlessMedia comes from
-/// IHeadlessMediaOpen.Open on a path.
+/// A native URL refresher has only lifetime members.
 /// </summary>
-internal interface IHeadlessMedia {
-    void Cancel();
-    ExtractedAudioChunk ExtractAudio(int? trackId, long startMs, long durationMs);
-    HeadlessMediaInfo Info();
-    SubtitleCue[] ReadText(long trackId);
-}
-
-internal interface IHeadlessMediaOpen {
-    void Cancel();
-    HeadlessMedia Open(string path);
-}
-
-internal interface IMediaStore {
-    long AddLibraryFolder(string path, byte[] bookmark);
-    void AssociateSyncServer(SyncServerIdentity server);
-    void ClearSubtitleCache();
-    SyncChanges CompleteSync(byte[] peers, byte[] published);
-    long CreatePlaylist(string title, string[] paths);
-    EffectiveGlossary EffectiveGlossary(string scope);
-    string ExportGlossary(string scope, bool json);
-    byte[] ExportSync(string deviceId);
-    string? FindNextEpisode(string currentPath);
-    string? FindPreviousEpisode(string currentPath);
-    void ForgetHistory(string identityKey);
-    WatchProgressRecord? GetProgress(string identityKey);
-    GlossaryEntry[] GlossaryEntries(string scope);
-    HistoryItem? HistoryItem(string identityKey);
-    void ImportGlossary(string scope, string document, bool json);
-    LibraryFolder[] LibraryFolders();
-    LibraryItem[] ListLibraryItems(long? folderId);
-    Playlist[] ListPlaylists();
-    SubtitleCue[] LoadCachedSubtitles(string cacheKey, string language);
-    byte[]? LoadDownloadedSubtitle(string key, string format);
-    string? LoadSetting(string key);
-    string MediaIdentity(string? path, string? cacheKey);
-    SyncChanges MergeSync(byte[] payload);
-    string[] PlaylistItems(long id);
-    HistoryItem[] RecentHistory(uint limit);
-    void RecordProgress(WatchProgressRecord entry);
-    void RemoveGlossaryEntry(string scope, long id);
-    void RemoveLibraryFolder(long id);
-    long ReplacePlaylist(string title, string[] paths);
-    long ResumePosition(WatchProgressRecord entry);
-    void SaveCachedSubtitles(string cacheKey, string language, SubtitleCue[] cues);
-    void SaveDownloadedSubtitle(string key, string format, byte[] body);
-    void SaveGlossaryEntry(GlossaryEntry entry);
-    void SaveSetting(string key, string valueJson);
-    void ScanLibrary();
-    SubtitleCacheStats SetSubtitleCacheQuota(ulong bytes);
-    SubtitleCacheStats SubtitleCacheStats();
-    SyncChanges SyncFolder(string directory, string deviceId);
+internal interface INativeUrlRefresh {
 }
 
 internal interface IOnlineSubtitleMedia {
