@@ -99,3 +99,49 @@ public sealed class EventLog
         throw new TimeoutException($"no {entry} after [{string.Join(", ", taken)}]");
     }
 }
+
+/// <summary>
+/// An HTTP server on 127.0.0.1 for one test. Each request is answered by <c>respond</c> from its
+/// path and headers with a status, a body and a delay before the body.
+/// </summary>
+public sealed class LoopbackServer : IDisposable
+{
+    private readonly System.Net.Sockets.TcpListener listener = new(System.Net.IPAddress.Loopback, 0);
+    private readonly CancellationTokenSource stop = new();
+    public readonly ConcurrentQueue<(string Path, Dictionary<string, string> Headers)> Requests = new();
+
+    public LoopbackServer(Func<string, (int Status, byte[] Body, int DelayMs)> respond)
+    {
+        listener.Start();
+        _ = Task.Run(async () =>
+        {
+            while (!stop.IsCancellationRequested)
+            {
+                var client = await listener.AcceptTcpClientAsync(stop.Token);
+                _ = Task.Run(async () =>
+                {
+                    using var _ = client;
+                    var stream = client.GetStream();
+                    var reader = new StreamReader(stream, Encoding.ASCII);
+                    var path = (await reader.ReadLineAsync())!.Split(' ')[1];
+                    var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+                    for (var line = await reader.ReadLineAsync(); !string.IsNullOrEmpty(line); line = await reader.ReadLineAsync())
+                        headers[line[..line.IndexOf(':')]] = line[(line.IndexOf(':') + 1)..].Trim();
+                    Requests.Enqueue((path, headers));
+                    var (status, body, delay) = respond(path);
+                    await stream.WriteAsync(Encoding.ASCII.GetBytes($"HTTP/1.1 {status} X\r\nContent-Length: {body.Length}\r\nConnection: close\r\n\r\n"));
+                    await Task.Delay(delay, stop.Token);
+                    await stream.WriteAsync(body);
+                });
+            }
+        });
+    }
+
+    public string Url(string path) => $"http://127.0.0.1:{((System.Net.IPEndPoint)listener.LocalEndpoint).Port}{path}";
+
+    public void Dispose()
+    {
+        stop.Cancel();
+        listener.Stop();
+    }
+}

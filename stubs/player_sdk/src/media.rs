@@ -197,3 +197,95 @@ pub fn srt(bytes: &[u8]) -> Result<Vec<Cue>, PlayerError> {
     }
     Ok(cues)
 }
+
+impl Media {
+    /// The frame shown at `at_ms`, as RGB scaled to at most `max_width` (0 keeps the width), as PNG.
+    pub fn png_frame(&self, at_ms: i64, max_width: u32) -> Result<(u32, u32, Vec<u8>), PlayerError> {
+        let v = self.video.as_ref().ok_or_else(|| PlayerError::Decoder("no video stream".into()))?;
+        let index = (at_ms.max(0) * v.fps_num as i64 / (1000 * v.fps_den as i64)).min(v.frames.len() as i64 - 1).max(0) as usize;
+        let y_plane = &self.data[v.frames[index]..];
+        let (cw, ch) = (v.width.div_ceil(2) as usize, v.height.div_ceil(2) as usize);
+        let (u_plane, v_plane) = (&y_plane[(v.width * v.height) as usize..], &y_plane[(v.width * v.height) as usize + cw * ch..]);
+        let width = if max_width == 0 { v.width } else { max_width.min(v.width) };
+        let height = ((v.height as u64 * width as u64 / v.width as u64) as u32).max(1);
+        let mut rows = Vec::with_capacity(((width * 3 + 1) * height) as usize);
+        for row in 0..height {
+            rows.push(0);
+            let sy = (row as u64 * v.height as u64 / height as u64) as usize;
+            for col in 0..width {
+                let sx = (col as u64 * v.width as u64 / width as u64) as usize;
+                let y = y_plane[sy * v.width as usize + sx] as f32;
+                let (u, w) = (u_plane[sy / 2 * cw + sx / 2] as f32 - 128.0, v_plane[sy / 2 * cw + sx / 2] as f32 - 128.0);
+                // Full-range BT.601, as the 420jpeg colour space implies.
+                for c in [y + 1.402 * w, y - 0.344136 * u - 0.714136 * w, y + 1.772 * u] {
+                    rows.push(c.round().clamp(0.0, 255.0) as u8);
+                }
+            }
+        }
+        Ok((width, height, png(width, height, &rows)))
+    }
+
+    /// Interleaved float samples of [start, start + duration), clamped to the media.
+    pub fn audio_window(&self, start_ms: i64, duration_ms: i64) -> Result<(i64, i64, u32, u16, Vec<f32>), PlayerError> {
+        let a = self.audio.as_ref().ok_or_else(|| PlayerError::Audio("no audio stream".into()))?;
+        let start = start_ms.clamp(0, self.duration_ms);
+        let end = (start + duration_ms.max(0)).min(self.duration_ms);
+        let frame_bytes = a.channels as usize * if a.float { 4 } else { 2 };
+        let at = |ms: i64| a.start + (ms * a.sample_rate as i64 / 1000) as usize * frame_bytes;
+        let bytes = &self.data[at(start)..at(end).min(a.end)];
+        let samples = if a.float {
+            bytes.chunks_exact(4).map(|b| f32::from_le_bytes([b[0], b[1], b[2], b[3]])).collect()
+        } else {
+            bytes.chunks_exact(2).map(|b| i16::from_le_bytes([b[0], b[1]]) as f32 / 32768.0).collect()
+        };
+        Ok((start, end, a.sample_rate, a.channels, samples))
+    }
+}
+
+fn crc32(bytes: &[u8]) -> u32 {
+    let mut crc = !0u32;
+    for b in bytes {
+        crc ^= *b as u32;
+        for _ in 0..8 {
+            crc = if crc & 1 != 0 { (crc >> 1) ^ 0xEDB8_8320 } else { crc >> 1 };
+        }
+    }
+    !crc
+}
+
+/// An 8-bit RGB PNG whose zlib stream holds stored (uncompressed) deflate blocks.
+fn png(width: u32, height: u32, rows: &[u8]) -> Vec<u8> {
+    let mut out = b"\x89PNG\r\n\x1a\n".to_vec();
+    let mut chunk = |kind: &[u8], body: &[u8]| {
+        out.extend((body.len() as u32).to_be_bytes());
+        let start = out.len();
+        out.extend(kind);
+        out.extend(body);
+        let crc = crc32(&out[start..]);
+        out.extend(crc.to_be_bytes());
+    };
+    chunk(b"IHDR", &[&width.to_be_bytes()[..], &height.to_be_bytes(), &[8, 2, 0, 0, 0]].concat());
+    let mut zlib = vec![0x78, 0x01];
+    let blocks: Vec<_> = rows.chunks(65535).collect();
+    for (i, block) in blocks.iter().enumerate() {
+        zlib.push((i + 1 == blocks.len()) as u8);
+        zlib.extend((block.len() as u16).to_le_bytes());
+        zlib.extend((!(block.len() as u16)).to_le_bytes());
+        zlib.extend(*block);
+    }
+    let (mut a, mut b) = (1u32, 0u32);
+    for byte in rows {
+        a = (a + *byte as u32) % 65521;
+        b = (b + a) % 65521;
+    }
+    zlib.extend(((b << 16) | a).to_be_bytes());
+    chunk(b"IDAT", &zlib);
+    chunk(b"IEND", &[]);
+    out
+}
+
+/// FNV-1a over the whole file, as 16 hex digits.
+pub fn movie_hash(bytes: &[u8]) -> String {
+    let hash = bytes.iter().fold(0xcbf2_9ce4_8422_2325u64, |h, b| (h ^ *b as u64).wrapping_mul(0x100_0000_01b3));
+    format!("{hash:016x}")
+}

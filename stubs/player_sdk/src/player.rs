@@ -1,6 +1,7 @@
 //! The player: probes a source, then plays it on a clock thread that moves the position at the set
 //! speed and reports it to the listener. Nothing is decoded to a screen or a speaker.
 
+use crate::http;
 use crate::media::{self, Media};
 use crate::*;
 use std::sync::{Condvar, Mutex, MutexGuard};
@@ -17,7 +18,7 @@ pub const VIDEO: usize = 0;
 pub const AUDIO: usize = 1;
 pub const SUBTITLE: usize = 2;
 pub const EXTERNAL_FILE: usize = 1;
-const UPSCALER_OFF: usize = 0;
+pub const UPSCALER_OFF: usize = 0;
 const DEBAND_LOW: usize = 2;
 
 /// How often the clock thread runs, and how long the first frame takes to present after a load.
@@ -33,6 +34,7 @@ pub struct Track {
     pub selected: bool,
     pub is_default: bool,
     pub cues: Vec<Cue>,
+    pub display_mode: usize,
 }
 
 #[derive(Clone)]
@@ -85,11 +87,11 @@ struct Surface {
 pub struct State {
     pub loaded: Option<Loaded>,
     state: usize,
-    position: f64,
+    pub position: f64,
     speed: f64,
     ab_loop: (Option<i64>, Option<i64>),
     opening: Option<(u64, Instant)>,
-    secondary: Option<i64>,
+    pub secondary: Option<i64>,
     volume: f32,
     muted: bool,
     audio_delay_ms: i64,
@@ -100,7 +102,7 @@ pub struct State {
     equalizer: (bool, Vec<f32>, bool),
     display: (f64, f64, f64, bool, Option<bool>),
     surface: Surface,
-    pub refresh: Option<RefreshProvider>,
+    pub refresh: Option<Arc<RefreshProvider>>,
     next_track_id: i64,
     config: (u32, Option<String>, u64),
     last_tick: Instant,
@@ -276,7 +278,7 @@ impl State {
                 "{{\"media\":{},\"state\":{},\"positionMs\":{},\"durationMs\":{},\"speed\":{},\"abLoop\":[{},{}],",
                 "\"volume\":{},\"muted\":{},\"audioDelayMs\":{},\"drc\":{},",
                 "\"subtitle\":{{\"delayMs\":{},\"scale\":{},\"verticalPosition\":{},\"overrideAssStyle\":{},\"hdrReferenceWhiteNits\":{},",
-                "\"secondaryDelayMs\":{},\"secondaryScale\":{},\"secondaryVerticalPosition\":{},\"secondaryId\":{}}},",
+                "\"secondaryDelayMs\":{},\"secondaryScale\":{},\"secondaryVerticalPosition\":{},\"secondaryId\":{},\"displayModes\":{{{}}}}},",
                 "\"video\":{{\"hardwareDecode\":{},\"quality\":{},\"toneMapping\":{},\"colorManagement\":{},\"deinterlace\":{},",
                 "\"picture\":[{},{},{},{},{}],\"aspect\":{},\"rotation\":{},\"mirror\":[{},{}],\"upscaler\":{},\"sharpen\":{},",
                 "\"clarity\":{},\"deband\":{},\"chroma\":{},\"compareSplit\":{},\"customShaders\":{},\"failedHooks\":{}}},",
@@ -298,6 +300,7 @@ impl State {
             self.drc,
             s.0, s.1, s.2, s.3, s.4, s.5, s.6, s.7,
             opt(self.secondary.map(|i| i.to_string())),
+            self.loaded.iter().flat_map(|l| &l.tracks).filter(|t| t.kind == SUBTITLE).map(|t| format!("\"{}\":{}", t.id, t.display_mode)).collect::<Vec<_>>().join(","),
             v.hardware_decode,
             v.quality,
             v.tone_mapping,
@@ -392,12 +395,31 @@ impl Drop for Player {
 // ---------------------------------------------------------------------------------------------
 // Sources
 
-/// A local path or file:// URI; the HTTP part slots in here.
+/// A local path, a file:// URI or an http:// URL. An expired URL (HTTP 403 or 410) asks the refresh
+/// provider once for a new source; no provider, no answer or a failing provider fail the load.
 pub fn fetch(shared: &Shared, uri: &str, headers: &[(String, String)], cache_key: Option<&str>) -> Result<(String, Vec<u8>), PlayerError> {
-    let _ = (shared, headers, cache_key);
+    let expired = match read_source_bytes(uri, headers, None) {
+        Ok(result) => return result,
+        Err(status) => status,
+    };
+    let provider = shared.lock().refresh.clone();
+    let answer = provider.map(|p| p.refresh(cache_key.unwrap_or(uri), uri, &format!("HTTP {expired}")));
+    let bytes = answer.and_then(Result::ok).flatten().ok_or_else(|| PlayerError::Source(format!("HTTP {expired}, not refreshed")))?;
+    let (uri, headers, _) = read_source(&mut Reader::new(&bytes)).map_err(|_| PlayerError::Internal("bad refreshed source".into()))?;
+    read_source_bytes(&uri, &headers, None).unwrap_or_else(|status| Err(PlayerError::Source(format!("HTTP {status}"))))
+}
+
+/// The bytes of a source; Err(status) only for an expired HTTP URL.
+pub fn read_source_bytes(uri: &str, headers: &[(String, String)], cancel: Option<&std::sync::atomic::AtomicBool>) -> Result<Result<(String, Vec<u8>), PlayerError>, u16> {
+    if http::is_http(uri) {
+        return match http::get(uri, headers, cancel) {
+            Ok(data) => Ok(Ok((uri.to_string(), data))),
+            Err(http::HttpError::Expired(status)) => Err(status),
+            Err(http::HttpError::Failed(error)) => Ok(Err(error)),
+        };
+    }
     let path = local_path(uri);
-    let data = std::fs::read(&path).map_err(|e| PlayerError::Source(e.kind().to_string()))?;
-    Ok((path, data))
+    Ok(std::fs::read(&path).map(|data| (path, data)).map_err(|e| PlayerError::Source(e.kind().to_string())))
 }
 
 pub fn local_path(uri: &str) -> String {
@@ -455,6 +477,7 @@ fn media_tracks(state: &mut State, media: &Media, sidecar: Option<(String, Vec<m
         selected: kind != SUBTITLE,
         is_default: kind != SUBTITLE,
         cues,
+        display_mode: 0,
     };
     if let Some(v) = &media.video {
         tracks.push(track(state, VIDEO, 0, format!("{}x{}", v.width, v.height), "rawvideo", Vec::new()));
@@ -527,6 +550,8 @@ macro_rules! player_method {
         }
     };
 }
+
+pub(crate) use player_method;
 
 player_method!(uniffi_player_fn_method_player_load_with_presentation_tag(source: RustBuffer, options: RustBuffer, tag: u64) -> (), |player| {
     let (uri, headers, cache_key) = lift(source, read_source)?;
@@ -747,7 +772,7 @@ player_method!(uniffi_player_fn_method_player_update_display_environment(environ
 
 player_method!(uniffi_player_fn_method_player_set_url_refresh_provider(provider: RustBuffer) -> (), |player| {
     let handle = lift(provider, |r| r.option(|r| r.u64()))?;
-    let old = std::mem::replace(&mut player.shared.lock().refresh, handle.map(RefreshProvider));
+    let old = std::mem::replace(&mut player.shared.lock().refresh, handle.map(|h| Arc::new(RefreshProvider(h))));
     Ok(drop(old))
 });
 
