@@ -12,6 +12,8 @@ mod http;
 mod jobs;
 mod media;
 mod player;
+mod sqlite;
+mod store;
 
 // ---------------------------------------------------------------------------------------------
 // Buffers and call status
@@ -191,6 +193,18 @@ impl<'a> Reader<'a> {
         Ok(self.take(N)?.try_into().unwrap())
     }
 
+    pub fn position(&self) -> usize {
+        self.pos
+    }
+    pub fn consumed_since(&self, start: usize) -> &'a [u8] {
+        &self.data[start..self.pos]
+    }
+    pub fn remaining(&self) -> usize {
+        self.data.len() - self.pos
+    }
+    pub fn take_bytes(&mut self, n: usize) -> Wire<&'a [u8]> {
+        self.take(n)
+    }
     pub fn u8(&mut self) -> Wire<u8> {
         Ok(self.take(1)?[0])
     }
