@@ -18,6 +18,8 @@ public sealed record PlayerStageActions(
     Action? OpenSubtitle = null,
     Func<string, string>? Localize = null)
 {
+    public static PlayerStageActions None { get; } = new();
+
     public Action? OpenFile { get; init; }
     public Action? OpenSettings { get; init; }
     public Action? OpenOnlineSubtitles { get; init; }

@@ -190,14 +190,14 @@ public sealed class TimelineScrubber : Grid, IDisposable
         if (updating || duration <= 0) return;
         if (!dragging)
         {
-            _ = player.Seek((long)args.NewValue);
+            player.Seek((long)args.NewValue);
             return;
         }
         // While dragging, fast seeks are throttled to at most one per 100 ms. The precise seek
         // comes on release.
         if (lastFastSeek.ElapsedMilliseconds >= 100)
         {
-            _ = player.Seek((long)args.NewValue, SeekMode.Fast);
+            player.Seek((long)args.NewValue, SeekMode.Fast);
             lastFastSeek.Restart();
         }
     }
@@ -215,7 +215,7 @@ public sealed class TimelineScrubber : Grid, IDisposable
         // a no-op.
         if (!dragging) return;
         dragging = false;
-        _ = player.Seek((long)slider.Value);
+        player.Seek((long)slider.Value);
     }
 
     private async void Hovered(object sender, PointerRoutedEventArgs args)

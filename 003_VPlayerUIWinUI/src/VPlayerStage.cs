@@ -87,6 +87,131 @@ public sealed partial class VPlayerStage : Grid, IDisposable
     private ulong minimumVisibleRevision;
     private bool preparingMedia;
 
+    public VPlayerStage(Window window, VPlayer.Core.VPlayer player, PlayerStageActions actions)
+    {
+        Player = player;
+        Actions = actions;
+        localizedButtons = new();
+        panels = new PlaybackPanels(this);
+        Background = new SolidColorBrush(Colors.Black);
+        // A Grid is not a tab stop by default; the stage takes focus so keys reach KeyPressed.
+        IsTabStop = true;
+
+        VideoPanel = new SwapChainPanel();
+        videoCurtain = new Border { Background = new SolidColorBrush(Colors.Black) };
+        buffering = new ProgressRing { Width = 48, Height = 48, IsActive = false, Visibility = Visibility.Collapsed };
+        // A transparent background makes the whole video area hit-testable.
+        videoInput = new Grid { Background = new SolidColorBrush(Colors.Transparent) };
+        Overlay = new Grid();
+        compareDivider = new Border { Width = 24, HorizontalAlignment = HorizontalAlignment.Left, Background = new SolidColorBrush(Colors.Transparent), Visibility = Visibility.Collapsed };
+        compareTranslation = new TranslateTransform();
+        compareLabels = new Grid { VerticalAlignment = VerticalAlignment.Top, Margin = new(0, 12, 0, 0), IsHitTestVisible = false, Visibility = Visibility.Collapsed };
+        originalLabel = new TextBlock();
+        enhancedLabel = new TextBlock();
+        stats = new PlaybackStatisticsOverlay { Visibility = Visibility.Collapsed };
+        osdText = new TextBlock { FontSize = 15 };
+        osdPill = new Border { Child = osdText, HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Top, Margin = new(0, 24, 0, 0), Padding = new(14, 6, 14, 6), CornerRadius = new(16), IsHitTestVisible = false, Visibility = Visibility.Collapsed };
+        segmentButton = new Button { HorizontalAlignment = HorizontalAlignment.Right, VerticalAlignment = VerticalAlignment.Bottom, Margin = new(0, 0, 24, 140), Visibility = Visibility.Collapsed };
+
+        playbackControls = new StackPanel { Orientation = Orientation.Horizontal, VerticalAlignment = VerticalAlignment.Center };
+        optionsControls = new StackPanel { Orientation = Orientation.Horizontal, VerticalAlignment = VerticalAlignment.Center };
+        TrailingControls = new StackPanel { Orientation = Orientation.Horizontal, VerticalAlignment = VerticalAlignment.Center };
+        previousEpisode = Control(playbackControls, "PreviousEpisode", "\uE892", Previous);
+        Control(playbackControls, "SeekBack", "\uED3C", SeekBackward);
+        play = Control(playbackControls, "Play", "\uE768", TogglePlay);
+        Control(playbackControls, "SeekForward", "\uED3D", SeekForward);
+        nextEpisode = Control(playbackControls, "NextEpisode", "\uE893", Next);
+        previousEpisode.Visibility = nextEpisode.Visibility = Visibility.Collapsed;
+        mute = Control(playbackControls, "Mute", "\uE995", Mute);
+        // Volume runs to 2, the 200% that Gain also allows.
+        volume = new Slider { Width = 96, Minimum = 0, Maximum = 2, StepFrequency = .01, Value = Audio.Volume, VerticalAlignment = VerticalAlignment.Center };
+        playbackControls.Children.Add(volume);
+        Control(optionsControls, "Audio", "\uE8D6", panel: panels.Audio);
+        Control(optionsControls, "Subtitles", "\uED1E", panel: panels.Subtitles);
+        Control(optionsControls, "Speed", "\uEC4A", panel: panels.Speed);
+        Control(optionsControls, "Statistics", "\uE9D9", Statistics);
+        Control(optionsControls, "ToggleAlwaysOnTop", "\uE718", Pin);
+        Control(optionsControls, "ToggleMiniPlayer", "\uE944", Mini);
+        Control(optionsControls, "FullScreen", "\uE740", Full);
+        clock = new TextBlock { VerticalAlignment = VerticalAlignment.Center, Margin = new(8, 0, 8, 0), Text = "00:00:00 / 00:00:00" };
+        controls = new Grid();
+        foreach (var width in new[] { GridLength.Auto, new GridLength(1, GridUnitType.Star), GridLength.Auto, GridLength.Auto })
+            controls.ColumnDefinitions.Add(new() { Width = width });
+        controls.Children.Add(playbackControls);
+        controls.Children.Add(clock);
+        controls.Children.Add(optionsControls);
+        controls.Children.Add(TrailingControls);
+        Grid.SetColumn(clock, 1);
+        Grid.SetColumn(optionsControls, 2);
+        Grid.SetColumn(TrailingControls, 3);
+        transport = new ScrollViewer { Content = controls, HorizontalScrollBarVisibility = ScrollBarVisibility.Auto, VerticalScrollBarVisibility = ScrollBarVisibility.Disabled, VerticalScrollMode = ScrollMode.Disabled };
+        Timeline = new TimelineScrubber(player);
+        grip = new Border { Width = 36, Height = 4, CornerRadius = new(2), HorizontalAlignment = HorizontalAlignment.Center };
+        // The Minimal skin's HUD is dragged by this handle and double-tapped back into place.
+        drag = new Border { Child = grip, Height = 14, Background = new SolidColorBrush(Colors.Transparent), ManipulationMode = ManipulationModes.TranslateX | ManipulationModes.TranslateY };
+        var hudContent = new StackPanel { Spacing = 4 };
+        hudContent.Children.Add(drag);
+        hudContent.Children.Add(Timeline);
+        hudContent.Children.Add(transport);
+        placement = new TranslateTransform();
+        hud = new Border { Child = hudContent, VerticalAlignment = VerticalAlignment.Bottom, RenderTransform = placement };
+
+        Children.Add(VideoPanel);
+        Children.Add(videoCurtain);
+        Children.Add(buffering);
+        Children.Add(videoInput);
+        Children.Add(Overlay);
+        AttachCompareDivider();
+        Children.Add(stats);
+        Children.Add(osdPill);
+        Children.Add(segmentButton);
+        Children.Add(hud);
+
+        idle = new DispatcherTimer { Interval = TimeSpan.FromSeconds(3) };
+        notice = new DispatcherTimer { Interval = TimeSpan.FromSeconds(1.2) };
+        singleClick = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(250) };
+        idle.Tick += Idled;
+        notice.Tick += OsdExpired;
+        singleClick.Tick += SingleClick;
+
+        contextMenu = StageContextMenu.Create(this);
+        contextMenu.Opened += FlyoutOpened;
+        contextMenu.Closed += FlyoutClosed;
+        videoInput.ContextFlyout = contextMenu;
+        videoInput.Tapped += SingleTapped;
+        videoInput.DoubleTapped += DoubleTapped;
+        videoInput.PointerWheelChanged += Wheel;
+        videoInput.PointerReleased += ShowVideoContextMenu;
+        videoInput.PointerMoved += PointerActivity;
+        videoInput.PointerPressed += DragBegan;
+        videoInput.PointerMoved += DragMoved;
+        videoInput.PointerReleased += DragEnded;
+        videoInput.PointerCaptureLost += DragLost;
+        videoInput.PointerCanceled += DragCanceled;
+        hud.PointerEntered += PointerInHud;
+        hud.PointerExited += PointerLeftHud;
+        drag.ManipulationDelta += Dragged;
+        drag.DoubleTapped += ResetPlacement;
+        transport.SizeChanged += SurfaceChanged;
+        volume.ValueChanged += VolumeChanged;
+        segmentButton.Click += Segment;
+        KeyDown += KeyPressed;
+        SizeChanged += ShellSizeChanged;
+        ActualThemeChanged += ThemeChanged;
+
+        view = new SwapChainView(window, VideoPanel);
+        surface = new VPlayerSwapChainSurface(player, view);
+        player.MediaInfoReady += MediaReady;
+        player.TracksChanged += TracksReady;
+        player.StateChanged += StateChanged;
+        player.PositionChanged += PositionChanged;
+        player.MediaLoadStarted += MediaLoadStarted;
+        player.FirstFramePresented += OnFirstFramePresented;
+        player.PlaybackFailed += MediaFailed;
+        player.CustomShaderFailed += OnCustomShaderFailed;
+        ApplySkin();
+    }
+
     /// <summary>Divider with a non-hit-testable handle, plus side labels. Hidden outside a comparison.</summary>
     private void AttachCompareDivider()
     {
@@ -202,6 +327,9 @@ public sealed partial class VPlayerStage : Grid, IDisposable
         if (notify) SettingsChanged?.Invoke();
     }
 
+    /// <summary>Turning comparison on keeps a split already set, else centers it.</summary>
+    public void SetComparisonEnabled(bool enabled) => SetCompareSplit(enabled ? Video.CompareSplit ?? .5f : null);
+
     private void BeginCompareDrag(object sender, PointerRoutedEventArgs args)
     {
         // Only one drag runs at a time. It needs an active comparison, a pressed pointer and a
@@ -251,7 +379,7 @@ public sealed partial class VPlayerStage : Grid, IDisposable
     private static void SuppressCompareDoubleTap(object sender, DoubleTappedRoutedEventArgs args) => args.Handled = true;
     public VPlayer.Core.VPlayer Player { get; }
     public PlayerStageActions Actions { get; set; } = PlayerStageActions.None;
-    public KeyBindingMap KeyBindings { get; set; } = KeyBindingMap.Defaults;
+    public KeyBindingMap KeyBindings { get; set; } = KeyBindingMap.Default;
     public SwapChainPanel VideoPanel { get; }
     public TimelineScrubber Timeline { get; }
     public StackPanel TrailingControls { get; }
@@ -288,7 +416,7 @@ public sealed partial class VPlayerStage : Grid, IDisposable
             if (source != videoInput && source != VideoPanel && source != compareDivider) continue;
             singleClick.Stop();
             args.Handled = true;
-            contextMenu.ShowAt(videoInput, new()
+            contextMenu.ShowAt(videoInput, new FlyoutShowOptions
             {
                 Position = point.Position
             });
@@ -309,7 +437,7 @@ public sealed partial class VPlayerStage : Grid, IDisposable
 
     internal void ToggleSkin()
     {
-        Skin = Skin == VPlayerSkin.Four ? VPlayerSkin.Minimal : VPlayerSkin.Four;
+        Skin = Skin == VPlayerSkin.Cinema ? VPlayerSkin.Minimal : VPlayerSkin.Cinema;
         Reveal();
         SkinChanged?.Invoke(Skin);
     }
@@ -532,8 +660,8 @@ public sealed partial class VPlayerStage : Grid, IDisposable
 
     public void HandlePlaybackKey(KeyRoutedEventArgs args)
     {
-        // The first argument is false while Idle or Failed, when there is no media to act on.
-        if (args.Handled || !PlaybackKeyPolicy.Allows(state != PlaybackState.Idle && state != PlaybackState.Failed,
+        // The first argument is false while Idle or Error, when there is no media to act on.
+        if (args.Handled || !PlaybackKeyPolicy.Allows(state != PlaybackState.Idle && state != PlaybackState.Error,
                 HasKeyboardInputContext(XamlRoot, args.OriginalSource), openFlyouts != 0)) return;
 
         // Only Ctrl, Shift and Alt are read, from the live key state, to build the binding lookup.
@@ -648,8 +776,8 @@ public sealed partial class VPlayerStage : Grid, IDisposable
 
     private void MediaFailed(Exception error) => OnUi(() =>
     {
-        // The load is abandoned only if the player actually reports Failed.
-        if (Player.Position.State == PlaybackState.Failed) AbortMediaLoad();
+        // The load is abandoned only if the player actually reports Error.
+        if (Player.Position.State == PlaybackState.Error) AbortMediaLoad();
     });
 
     private void SetCurtain(bool covered, bool loading)
@@ -669,13 +797,13 @@ public sealed partial class VPlayerStage : Grid, IDisposable
         var label = Text(IsPlaying ? "Pause" : "Play");
         ToolTipService.SetToolTip(play, label);
         AutomationProperties.SetName(play, label);
-        if (next == PlaybackState.Preparing) SetCurtain(true, true);
+        if (next == PlaybackState.Loading) SetCurtain(true, true);
         else if (next == PlaybackState.Idle) SetCurtain(true, preparingMedia);
-        else if (next == PlaybackState.Failed) AbortMediaLoad();
+        else if (next == PlaybackState.Error) AbortMediaLoad();
         else SetCurtain(IsVideoObscured, IsVideoObscured || next == PlaybackState.Buffering);
         // Track list, duration and timeline are cleared whenever no media is loaded or a load is
         // starting.
-        if (next is PlaybackState.Idle or PlaybackState.Preparing)
+        if (next is PlaybackState.Idle or PlaybackState.Loading)
         {
             Tracks = Array.Empty<TrackInfo>();
             duration = 0;
@@ -754,8 +882,8 @@ public sealed partial class VPlayerStage : Grid, IDisposable
         // The border uses the text color at alpha 63.
         hud.BorderBrush = new SolidColorBrush(Color.FromArgb(63, tokens.Text.R, tokens.Text.G, tokens.Text.B));
         var surface = new SolidColorBrush(tokens.Surface);
-        // The Four skin fades from transparent at the top to the opaque surface at 84% height.
-        hud.Background = Skin == VPlayerSkin.Four
+        // The Cinema skin fades from transparent at the top to the opaque surface at 84% height.
+        hud.Background = Skin == VPlayerSkin.Cinema
             ? new LinearGradientBrush { StartPoint = new(0, 0), EndPoint = new(0, 1),
                 GradientStops = { new() { Offset = 0, Color = Color.FromArgb(0, tokens.Surface.R, tokens.Surface.G, tokens.Surface.B) },
                     new() { Offset = .84, Color = tokens.Surface }, new() { Offset = 1, Color = tokens.Surface } }
@@ -777,7 +905,7 @@ public sealed partial class VPlayerStage : Grid, IDisposable
 
     private void FitTransport()
     {
-        // In the Four skin the controls row is at least as wide as the transport.
+        // In the Cinema skin the controls row is at least as wide as the transport.
         controls.MinWidth = Skin == VPlayerSkin.Minimal ? 0 : transport.ActualWidth;
     }
 

@@ -217,3 +217,43 @@ public sealed class PlaybackTests : IDisposable
         Assert.False(handles.TryGet(before + 1, out _));
     }
 }
+
+public sealed class SwapChainSurfaceTests
+{
+    private sealed class TestView : ICompositionView
+    {
+        public readonly List<nint> Chains = [];
+        public nint WindowHandle => 0x1234;
+        public SurfaceMetrics Metrics { get; set; } = new(640, 360, 1.5);
+        public event Action? MetricsChanged;
+        public event Action? DisplayChanged;
+        public void SetSwapChain(nint chain) => Chains.Add(chain);
+        public void Resize(SurfaceMetrics metrics)
+        {
+            Metrics = metrics;
+            MetricsChanged?.Invoke();
+        }
+        public void MoveToAnotherDisplay() => DisplayChanged?.Invoke();
+    }
+
+    [Fact]
+    public void Surface_AttachesResizesRefreshesAndDetachesThePlayer()
+    {
+        using var player = new VPlayer();
+        var view = new TestView();
+        System.Text.Json.JsonElement Surface() => System.Text.Json.JsonDocument.Parse(player.ExportDiagnostics()).RootElement.GetProperty("surface");
+
+        var surface = new VPlayerSwapChainSurface(player, view);
+        var chain = Assert.Single(view.Chains);
+        Assert.NotEqual(0, chain);
+        Assert.Equal((chain, 640, 360, 1.5, true), ((nint)Surface().GetProperty("handle").GetInt64(), Surface().GetProperty("width").GetInt32(), Surface().GetProperty("height").GetInt32(), Surface().GetProperty("scale").GetDouble(), Surface().GetProperty("attached").GetBoolean()));
+
+        view.Resize(new SurfaceMetrics(1920, 1080, 2));
+        view.MoveToAnotherDisplay();
+        Assert.Equal((1920, 1080, 2.0, 1), (Surface().GetProperty("width").GetInt32(), Surface().GetProperty("height").GetInt32(), Surface().GetProperty("scale").GetDouble(), Surface().GetProperty("refreshes").GetInt32()));
+
+        surface.Dispose();
+        view.Resize(new SurfaceMetrics(10, 10, 1));
+        Assert.Equal((false, 1920), (Surface().GetProperty("attached").GetBoolean(), Surface().GetProperty("width").GetInt32()));
+    }
+}
