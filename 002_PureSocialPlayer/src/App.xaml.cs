@@ -96,8 +96,7 @@ internal sealed record PlaybackRequest(MediaSource Source, string Title, bool Al
         }
         // A missing or whitespace-only title falls back to the fixed title.
         var title = string.IsNullOrWhiteSpace(frame.Title) ? "纯粹助手" : frame.Title;
-        return new PlaybackRequest(new MediaSource(uri.AbsoluteUri, frame.Headers,
-            Capabilities: null), title, frame.AllowDownload);
+        return new PlaybackRequest(new MediaSource(uri.AbsoluteUri, frame.Headers), title, frame.AllowDownload);
     }
 
     private sealed record RequestFrame(
