@@ -108,7 +108,7 @@ public sealed partial class VPlayerStage : Grid, IDisposable
         compareLabels = new Grid { VerticalAlignment = VerticalAlignment.Top, Margin = new(0, 12, 0, 0), IsHitTestVisible = false, Visibility = Visibility.Collapsed };
         originalLabel = new TextBlock();
         enhancedLabel = new TextBlock();
-        stats = new PlaybackStatisticsOverlay { Visibility = Visibility.Collapsed };
+        stats = new PlaybackStatisticsOverlay { HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Top, Margin = new(16), Visibility = Visibility.Collapsed };
         osdText = new TextBlock { FontSize = 15 };
         osdPill = new Border { Child = osdText, HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Top, Margin = new(0, 24, 0, 0), Padding = new(14, 6, 14, 6), CornerRadius = new(16), IsHitTestVisible = false, Visibility = Visibility.Collapsed };
         segmentButton = new Button { HorizontalAlignment = HorizontalAlignment.Right, VerticalAlignment = VerticalAlignment.Bottom, Margin = new(0, 0, 24, 140), Visibility = Visibility.Collapsed };
