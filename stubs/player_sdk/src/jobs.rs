@@ -175,23 +175,23 @@ job!(uniffi_player_fn_constructor_audioextraction_new, uniffi_player_fn_clone_au
 job!(uniffi_player_fn_constructor_headlessmediaopen_new, uniffi_player_fn_clone_headlessmediaopen, uniffi_player_fn_free_headlessmediaopen, uniffi_player_fn_method_headlessmediaopen_cancel);
 
 /// Runs a job against the player it was handed (a clone it consumes).
-fn with_player<T>(ptr: *const c_void, player: *const c_void, body: impl FnOnce(&Job, &State) -> Result<T, PlayerError>) -> Result<T, CallError> {
+fn with_player<T>(ptr: *const c_void, player: *const c_void, body: impl FnOnce(&State) -> Result<T, PlayerError>) -> Result<T, CallError> {
     let job = object::<Job>(ptr);
     let player = object::<Player>(player);
     job.check()?;
-    let result = body(&job, &player.shared.lock())?;
+    let result = body(&player.shared.lock())?;
     job.check()?;
     Ok(result)
 }
 
 #[no_mangle]
 pub extern "C" fn uniffi_player_fn_method_thumbnailextraction_extract(ptr: *const c_void, player: *const c_void, position_ms: i64, max_width: u32, status: &mut RustCallStatus) -> RustBuffer {
-    call(status, || image(Ok(with_player(ptr, player, |_, state| state.frame_source()?.0.png_frame(position_ms, max_width))?)))
+    call(status, || image(Ok(with_player(ptr, player, |state| state.frame_source()?.0.png_frame(position_ms, max_width))?)))
 }
 
 #[no_mangle]
 pub extern "C" fn uniffi_player_fn_method_coverextraction_capture(ptr: *const c_void, player: *const c_void, max_width: u32, status: &mut RustCallStatus) -> RustBuffer {
-    call(status, || image(Ok(with_player(ptr, player, |_, state| state.frame_source().and_then(|(media, at)| media.png_frame(at, max_width)))?)))
+    call(status, || image(Ok(with_player(ptr, player, |state| state.frame_source().and_then(|(media, at)| media.png_frame(at, max_width)))?)))
 }
 
 /// The cover of a file is its first frame. The cache directory is not used: nothing is cached.
@@ -212,7 +212,7 @@ pub extern "C" fn uniffi_player_fn_method_textsubtitleextraction_read(ptr: *cons
     call(status, || {
         let start = lift(start_ms, |r| r.option(|r| r.i64()))?.unwrap_or(i64::MIN);
         let end = lift(end_ms, |r| r.option(|r| r.i64()))?.unwrap_or(i64::MAX);
-        let cues = with_player(ptr, player, |_, state| {
+        let cues = with_player(ptr, player, |state| {
             let track = state.loaded.as_ref().and_then(|l| l.tracks.iter().find(|t| t.id == track_id && t.kind == SUBTITLE));
             let track = track.ok_or_else(|| PlayerError::Source(format!("no text track {track_id}")))?;
             Ok(track.cues.iter().filter(|c| c.end_ms > start && c.start_ms < end).cloned().collect::<Vec<_>>())
@@ -223,7 +223,7 @@ pub extern "C" fn uniffi_player_fn_method_textsubtitleextraction_read(ptr: *cons
 
 #[no_mangle]
 pub extern "C" fn uniffi_player_fn_method_audioextraction_extract(ptr: *const c_void, player: *const c_void, start_ms: i64, duration_ms: i64, status: &mut RustCallStatus) -> RustBuffer {
-    call(status, || chunk(Ok(with_player(ptr, player, |_, state| state.frame_source()?.0.audio_window(start_ms, duration_ms))?)))
+    call(status, || chunk(Ok(with_player(ptr, player, |state| state.frame_source()?.0.audio_window(start_ms, duration_ms))?)))
 }
 
 // ---------------------------------------------------------------------------------------------

@@ -246,7 +246,7 @@ impl State {
             w.option(None::<&str>, |w, t| w.string(t));
         }
         w.u64(0);
-        w.option(video.map(|v| v), |w, v| {
+        w.option(video, |w, v| {
             let v_params = &self.video;
             let upscales = self.surface.attached && (self.surface.width > v.width || self.surface.height > v.height);
             let effective = if upscales { v_params.upscaler } else { UPSCALER_OFF };
