@@ -5,8 +5,8 @@ using VPlayer.Core;
 namespace VPlayer.UI.WinUI;
 
 /// <summary>
-/// Builds the audio, subtitle and speed panels. Every control writes its change back through the
-/// stage, usually by replacing one field of the current settings record with `with`.
+/// Builds the audio, subtitle, speed and video panels. Every control writes its change back
+/// through the stage, usually by replacing one field of the current settings record with `with`.
 /// </summary>
 internal sealed class PlaybackPanels(VPlayerStage stage)
 {
@@ -84,6 +84,31 @@ internal sealed class PlaybackPanels(VPlayerStage stage)
         panel.Children.Add(selector);
         panel.Children.Add(Slider("Speed", .25, 4, .05, stage.Speed, stage.SetSpeed));
         return panel;
+    }
+
+    internal UIElement Video()
+    {
+        var panel = Panel();
+        panel.Children.Add(Tracks(TrackKind.Video, false, SelectVideoTrack));
+        panel.Children.Add(Select("Quality", Enum.GetValues<QualityPreset>(), stage.Video.Quality, SetQuality));
+        panel.Children.Add(Select("ToneMapping", Enum.GetValues<ToneMappingMode>(), stage.Video.ToneMapping, SetToneMapping));
+        panel.Children.Add(Select("ColorManagement", Enum.GetValues<ColorManagementMode>(), stage.Video.ColorManagement, SetColorManagement));
+        panel.Children.Add(Select("AspectRatio", Enum.GetValues<AspectMode>(), stage.Video.Aspect, SetAspect));
+        panel.Children.Add(Select("Rotation", new[] { 0, 90, 180, 270 }, stage.Video.RotationDegrees, SetRotation));
+        panel.Children.Add(Toggle("MirrorHorizontal", stage.Video.MirrorHorizontal, SetMirrorHorizontal));
+        panel.Children.Add(Toggle("MirrorVertical", stage.Video.MirrorVertical, SetMirrorVertical));
+        panel.Children.Add(Toggle("Deinterlace", stage.Video.Deinterlace, SetDeinterlace));
+        // Picture adjustments run from −100 to 100 around the neutral 0 of VideoRenderSettings.
+        panel.Children.Add(Slider("Brightness", -100, 100, 1, stage.Video.Brightness, SetBrightness));
+        panel.Children.Add(Slider("Contrast", -100, 100, 1, stage.Video.Contrast, SetContrast));
+        panel.Children.Add(Slider("Saturation", -100, 100, 1, stage.Video.Saturation, SetSaturation));
+        panel.Children.Add(Slider("Gamma", -100, 100, 1, stage.Video.Gamma, SetGamma));
+        panel.Children.Add(Slider("Hue", -100, 100, 1, stage.Video.Hue, SetHue));
+        panel.Children.Add(new VideoEnhancementControl(CurrentVideoSettings, stage.SetVideo, stage.Text, getActivity: CurrentEnhancement));
+        panel.Children.Add(Toggle("ToggleCompareSplit", stage.Video.CompareSplit is not null, SetComparisonEnabled));
+        if (stage.Actions.ImportCustomShaders is { } import)
+            panel.Children.Add(new CustomShaderControl(CurrentShaders, import!, stage.SetCustomShaders, stage.Text));
+        return new ScrollViewer { Content = panel, MaxHeight = 480, VerticalScrollBarVisibility = ScrollBarVisibility.Auto };
     }
 
     /// <summary>

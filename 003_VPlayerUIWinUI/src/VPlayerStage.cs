@@ -129,9 +129,10 @@ public sealed partial class VPlayerStage : Grid, IDisposable
         Control(optionsControls, "Audio", "\uE8D6", panel: panels.Audio);
         Control(optionsControls, "Subtitles", "\uED1E", panel: panels.Subtitles);
         Control(optionsControls, "Speed", "\uEC4A", panel: panels.Speed);
+        Control(optionsControls, "Video", "\uE714", panel: panels.Video);
         Control(optionsControls, "Statistics", "\uE9D9", Statistics);
-        Control(optionsControls, "ToggleAlwaysOnTop", "\uE718", Pin);
-        Control(optionsControls, "ToggleMiniPlayer", "\uE944", Mini);
+        if (actions.ToggleAlwaysOnTop is not null) Control(optionsControls, "ToggleAlwaysOnTop", "\uE718", Pin);
+        if (actions.ToggleMiniPlayer is not null) Control(optionsControls, "ToggleMiniPlayer", "\uE944", Mini);
         Control(optionsControls, "FullScreen", "\uE740", Full);
         clock = new TextBlock { VerticalAlignment = VerticalAlignment.Center, Margin = new(8, 0, 8, 0), Text = "00:00:00 / 00:00:00" };
         controls = new Grid();
@@ -181,7 +182,7 @@ public sealed partial class VPlayerStage : Grid, IDisposable
         videoInput.Tapped += SingleTapped;
         videoInput.DoubleTapped += DoubleTapped;
         videoInput.PointerWheelChanged += Wheel;
-        videoInput.PointerReleased += ShowVideoContextMenu;
+        PointerReleased += ShowVideoContextMenu;
         videoInput.PointerMoved += PointerActivity;
         videoInput.PointerPressed += DragBegan;
         videoInput.PointerMoved += DragMoved;
