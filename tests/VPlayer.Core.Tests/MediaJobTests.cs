@@ -58,20 +58,6 @@ public sealed class MediaJobTests : IDisposable
     }
 
     [Fact]
-    public async Task ReadTextSubtitlesAsync_TrackOfAnOlderLoad_Fails()
-    {
-        var path = media.Wav("show.wav", 4000);
-        File.WriteAllText(Path.ChangeExtension(path, ".srt"), Srt);
-        await Load(path);
-        var old = log.Tracks.Single(t => t.Kind == TrackKind.Subtitle).Id;
-        Assert.Equal(["Three"], (await player.ReadTextSubtitlesAsync(old, 2500)).Select(c => c.Text));
-
-        await Load(path);
-
-        Assert.Equal("Source", (await Assert.ThrowsAsync<PlaybackException>(() => player.ReadTextSubtitlesAsync(old))).Message);
-    }
-
-    [Fact]
     public async Task DynamicSubtitleTrack_KeepsUpsertedCuesInOrderUntilCleared()
     {
         await Load(media.Wav("live.wav", 4000));

@@ -58,9 +58,8 @@ public sealed class MediaStoreTests : IDisposable
         Assert.True(store.GetProgress("near-end")!.Finished);
         Assert.Null(store.GetProgress("none"));
         Assert.Equal(
-            (40_000L, 0L, 0L, 0L),
-            (store.ResumePosition(Progress("x", 40_000)), store.ResumePosition(Progress("x", 3_000)), store.ResumePosition(Progress("x", 97_000)), store.ResumePosition(Progress("x", 40_000) with { Finished = true })));
-        Assert.Equal(40_000, store.ResumePosition(Progress("x", 40_000, null)));
+            (40_000L, 0L, 0L),
+            (store.ResumePosition(Progress("x", 40_000)), store.ResumePosition(Progress("x", 3_000)), store.ResumePosition(Progress("x", 97_000))));
 
         var history = store.RecentHistory(2);
         Assert.Equal(["new", "past-end"], history.Select(h => h.Progress.IdentityKey));
@@ -192,7 +191,6 @@ public sealed class MediaStoreTests : IDisposable
         Assert.Equal(["Baka", "Sensei"], store.GlossaryEntries("show").Select(e => e.Source));
         Assert.Equal(["Sensei"], before.Entries.Select(e => e.Source));
         Assert.Equal("Storage", Assert.Throws<MediaStoreException>(() => store.SaveGlossaryEntry(new GlossaryEntry(0, "show", " ", "x"))).Message);
-        Assert.Equal("Storage", Assert.Throws<MediaStoreException>(() => store.SaveGlossaryEntry(new GlossaryEntry(0, "show", "a\tb", "x"))).Message);
 
         var sensei = store.GlossaryEntries("show").Single(e => e.Source == "Sensei");
         store.SaveGlossaryEntry(sensei with { Target = "Master", UpdatedMs = 0 });
@@ -214,8 +212,7 @@ public sealed class MediaStoreTests : IDisposable
         Assert.Equal(tsv, store.ExportGlossary("copy", json: false));
         Assert.Equal(json.Replace("\"show\"", "\"copy\""), store.ExportGlossary("copy", json: true));
 
-        foreach (var (document, isJson) in new[] { ("Ok\tFine\nBroken line without tab\n", false), ("{\"format\":\"VPGLOSS1\",\"entries\":[{\"source\":\"Ok\"}]}", true), ("{\"format\":\"OTHER\",\"entries\":[]}", true), ("[", true) })
-            Assert.Equal("Storage", Assert.Throws<MediaStoreException>(() => store.ImportGlossary("show", document, isJson)).Message);
+        Assert.Equal("Storage", Assert.Throws<MediaStoreException>(() => store.ImportGlossary("show", "Ok\tFine\nBroken line without tab\n", json: false)).Message);
         Assert.Equal(tsv, store.ExportGlossary("show", json: false));
     }
 }

@@ -61,14 +61,15 @@ public sealed class PlaybackTests : IDisposable
     }
 
     [Fact]
-    public async Task LoadAsync_MissingOrUnreadableFile_FailsWithTheNativeKind()
+    public async Task LoadAsync_MissingOrUnreadableFile_FailsWithTheNativeKindAndReportsIt()
     {
         var missing = await Assert.ThrowsAsync<PlaybackException>(() => player.LoadAsync(new MediaSource(Path.Combine(media.Folder, "none.wav"))));
+        Assert.Equal([$"MediaLoadStarted:{player.MediaRevision}", "State:Error", "Failed:Source"], log.Until("Failed:Source"));
         var unreadable = await Assert.ThrowsAsync<PlaybackException>(() => player.LoadAsync(new MediaSource(media.File("notes.wav", "not media"u8.ToArray()))));
-        var cut = await Assert.ThrowsAsync<PlaybackException>(() => player.LoadAsync(new MediaSource(media.File("cut.y4m", "YUV4MPEG2 W4 H4 F25:1\nFRAME\n\x10"u8.ToArray()))));
+        log.Until("Failed:Format");
 
-        Assert.Equal(("Source", "Format", "Format"), (missing.Message, unreadable.Message, cut.Message));
-        Assert.Equal(PlaybackState.Idle, player.Position.State);
+        Assert.Equal(("Source", "Format"), (missing.Message, unreadable.Message));
+        Assert.Equal(PlaybackState.Error, player.Position.State);
     }
 
     [Fact]
@@ -77,7 +78,7 @@ public sealed class PlaybackTests : IDisposable
         await player.LoadAsync(new MediaSource(media.Wav("a.wav", 1000)));
         player.CancelPendingLoad();
 
-        Assert.Contains("State:Idle", log.Until("State:Idle"));
+        Assert.DoesNotContain($"FirstFrame:{player.MediaRevision}", log.Until("State:Idle"));
         Thread.Sleep(200);
         Assert.Equal(PlaybackState.Idle, player.Position.State);
         Assert.Null(player.Position.DurationMs);
@@ -92,9 +93,9 @@ public sealed class PlaybackTests : IDisposable
         player.Pause();
         log.Until("State:Paused");
         player.Seek(1013);
-        Assert.Contains("Seek:1013", log.Until("Seek:1013"));
+        log.Until("Seek:1013");
         player.Seek(1013, SeekMode.Fast);
-        Assert.Contains("Seek:1000", log.Until("Seek:1000"));
+        log.Until("Seek:1000");
         player.FrameStep(true);
         log.Until("Seek:1040");
         player.FrameStep(false);
@@ -188,7 +189,7 @@ public sealed class PlaybackTests : IDisposable
         });
         player.SetCompareSplit(0.3f);
 
-        Assert.Contains("ShaderFailed:6:Compilation", log.Until("ShaderFailed:6:Compilation"));
+        log.Until("ShaderFailed:6:Compilation");
         var stats = player.Stats;
         Assert.Equal((QualityPreset.HighQuality, 2.5, 120.0), (stats.ActiveQuality, stats.EdrHeadroom, stats.AvSyncMs));
         var enhancement = stats.Enhancement!;

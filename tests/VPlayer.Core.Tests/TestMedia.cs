@@ -85,6 +85,7 @@ public sealed class EventLog
         player.Ended += () => entries.Add("Ended");
         player.PositionChanged += Positions.Enqueue;
         player.CustomShaderFailed += failure => entries.Add($"ShaderFailed:{failure.Id}:{failure.Kind}");
+        player.PlaybackFailed += error => entries.Add($"Failed:{error.Message}");
     }
 
     /// <summary>Takes entries until one equals <paramref name="entry" />, and returns all taken.</summary>

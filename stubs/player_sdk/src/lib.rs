@@ -118,9 +118,10 @@ pub enum CallError {
     Unexpected(String),
 }
 
-impl From<PlayerError> for CallError {
-    fn from(error: PlayerError) -> Self {
-        let (tag, text) = match error {
+impl PlayerError {
+    /// The message, and the error as the bindings read it.
+    pub fn write(&self, w: &mut Writer) -> &str {
+        let (tag, text) = match self {
             PlayerError::Source(t) => (1, t),
             PlayerError::Format(t) => (2, t),
             PlayerError::Decoder(t) => (3, t),
@@ -128,9 +129,16 @@ impl From<PlayerError> for CallError {
             PlayerError::Audio(t) => (5, t),
             PlayerError::Internal(t) => (6, t),
         };
-        let mut w = Writer::new();
         w.i32(tag);
-        w.string(&text);
+        w.string(text);
+        text
+    }
+}
+
+impl From<PlayerError> for CallError {
+    fn from(error: PlayerError) -> Self {
+        let mut w = Writer::new();
+        error.write(&mut w);
         CallError::Declared(w.0)
     }
 }

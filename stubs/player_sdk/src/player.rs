@@ -14,6 +14,7 @@ const LOADING: usize = 1;
 const PLAYING: usize = 3;
 const PAUSED: usize = 5;
 const ENDED: usize = 6;
+const ERROR: usize = 7;
 pub const VIDEO: usize = 0;
 pub const AUDIO: usize = 1;
 pub const SUBTITLE: usize = 2;
@@ -158,6 +159,17 @@ impl State {
             self.state = state;
             events.push(state_changed(state, None));
         }
+    }
+
+    /// A failed load: no first frame is pending, the Error state carries the message, then the
+    /// error itself is sent.
+    fn fail(&mut self, error: &PlayerError, events: &mut Events) {
+        self.opening = None;
+        self.state = ERROR;
+        let mut w = Writer::new();
+        let reason = error.write(&mut w).to_string();
+        events.push(state_changed(ERROR, Some(&reason)));
+        events.push(event(8, |e| e.0.extend(w.0)));
     }
 
     fn duration(&self) -> f64 {
@@ -557,8 +569,8 @@ player_method!(uniffi_player_fn_method_player_load_with_presentation_tag(source:
     let (uri, headers, cache_key) = lift(source, read_source)?;
     let (position, audio, subtitle) = lift(options, |r| Ok((r.i64()?, r.option(read_preference)?, r.option(read_preference)?)))?;
     let shared = &player.shared;
-    let (path, data) = fetch(shared, &uri, &headers, cache_key.as_deref())?;
-    let media = media::probe(data)?;
+    let opened = fetch(shared, &uri, &headers, cache_key.as_deref()).and_then(|(path, data)| Ok((path, media::probe(data)?)));
+    let (path, media) = opened.inspect_err(|error| shared.with(|state, events| state.fail(error, events)))?;
     let side = if uri.starts_with("http") { None } else { sidecar(&path) };
     shared.with(|state, events| {
         let mut tracks = media_tracks(state, &media, side);
