@@ -56,7 +56,7 @@ public sealed class PlaybackTests : IDisposable
         Assert.Equal(2000, position.DurationMs);
         Assert.InRange(position.PositionMs, 1200, 1900);
         var stats = player.Stats;
-        Assert.Equal((32u, 16u, 25.0, "rawvideo"), (stats.Width, stats.Height, stats.Fps, stats.VideoCodec));
+        Assert.Equal((32u, 16u, 25.0, "rawvideo", ""), (stats.Width, stats.Height, stats.Fps, stats.VideoCodec, stats.AudioCodec));
         Assert.Equal(TrackKind.Video, Assert.Single(log.Tracks).Kind);
     }
 

@@ -235,8 +235,8 @@ impl State {
         let audio = media.and_then(|m| m.audio.as_ref());
         let fps = video.map_or(0.0, |v| v.fps_num as f64 / v.fps_den as f64);
         let mut w = Writer::new();
-        w.option(video.map(|_| "rawvideo"), |w, c| w.string(c));
-        w.option(audio.map(|a| if a.float { "pcm_f32le" } else { "pcm_s16le" }), |w, c| w.string(c));
+        w.string(video.map_or("", |_| "rawvideo"));
+        w.string(audio.map_or("", |a| if a.float { "pcm_f32le" } else { "pcm_s16le" }));
         w.u32(video.map_or(0, |v| v.width));
         w.u32(video.map_or(0, |v| v.height));
         w.f64(fps);

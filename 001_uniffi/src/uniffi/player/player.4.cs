@@ -49,8 +49,8 @@ namespace uniffi.player {
         /// </summary>
         public override PlaybackStats Read(BigEndianStream stream) {
             return new PlaybackStats(
-                FfiConverterOptionalString.INSTANCE.Read(stream),
-                FfiConverterOptionalString.INSTANCE.Read(stream),
+                FfiConverterString.INSTANCE.Read(stream),
+                FfiConverterString.INSTANCE.Read(stream),
                 FfiConverterUInt32.INSTANCE.Read(stream),
                 FfiConverterUInt32.INSTANCE.Read(stream),
                 FfiConverterDouble.INSTANCE.Read(stream),
@@ -88,8 +88,8 @@ namespace uniffi.player {
         /// </summary>
         public override int AllocationSize(PlaybackStats value) {
             return
-                FfiConverterOptionalString.INSTANCE.AllocationSize(value.videoCodec) +
-                FfiConverterOptionalString.INSTANCE.AllocationSize(value.audioCodec) +
+                FfiConverterString.INSTANCE.AllocationSize(value.videoCodec) +
+                FfiConverterString.INSTANCE.AllocationSize(value.audioCodec) +
                 FfiConverterUInt32.INSTANCE.AllocationSize(value.width) +
                 FfiConverterUInt32.INSTANCE.AllocationSize(value.height) +
                 FfiConverterDouble.INSTANCE.AllocationSize(value.fps) +
@@ -121,8 +121,8 @@ namespace uniffi.player {
         /// position.
         /// </summary>
         public override void Write(PlaybackStats value, BigEndianStream stream) {
-            FfiConverterOptionalString.INSTANCE.Write(value.videoCodec, stream);
-            FfiConverterOptionalString.INSTANCE.Write(value.audioCodec, stream);
+            FfiConverterString.INSTANCE.Write(value.videoCodec, stream);
+            FfiConverterString.INSTANCE.Write(value.audioCodec, stream);
             FfiConverterUInt32.INSTANCE.Write(value.width, stream);
             FfiConverterUInt32.INSTANCE.Write(value.height, stream);
             FfiConverterDouble.INSTANCE.Write(value.fps, stream);
