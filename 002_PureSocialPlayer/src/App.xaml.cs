@@ -87,7 +87,7 @@ internal sealed record PlaybackRequest(MediaSource Source, string Title, bool Al
                 // NUL, so a header cannot add lines to the request. An empty value is allowed.
                 if (name.Length == 0 ||
                     name.Any(static character => !char.IsAsciiLetterOrDigit(character) &&
-                        !"!#$%&'*+-.^`|~".Contains(character)) ||
+                        !"!#$%&'*+-.^_`|~".Contains(character)) ||
                     value is null || value.IndexOfAny(['\r', '\n', '\0']) >= 0)
                 {
                     throw new InvalidDataException("Invalid playback header.");
