@@ -1,4 +1,4 @@
-// Stand-in for what the WinUI XAML compiler generates from 002_PureSocialPlayer/src/App.xaml. That
+// Stand-in for what the WinUI XAML compiler generates from PureSocialPlayer/src/App.xaml. That
 // compiler runs only on Windows; this file is compiled in its place elsewhere, so that the app
 // compiles there. It does what App.xaml says: the standard control resources, and the entry point.
 using Microsoft.UI.Xaml;

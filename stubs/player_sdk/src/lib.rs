@@ -1,7 +1,7 @@
 //! Stand-in for the native core `player_sdk` (uniffi contract 29), which is not in the repository.
 //! It is not the real decoder and renderer: it reads WAV, YUV4MPEG2 and SRT files itself, plays them
 //! on a clock thread and draws nothing, so that VPlayer.Core can run and be tested against real
-//! files. It exports only what the bindings in 001_uniffi/src/uniffi/player reach.
+//! files. It exports only what the bindings in VPlayer.Core/src/uniffi/player reach.
 
 use std::ffi::c_void;
 use std::panic::{catch_unwind, AssertUnwindSafe};
