@@ -3,6 +3,25 @@ namespace VPlayer.Core;
 using System.Text.Json;
 using uniffi.player;
 
+public sealed record WatchProgress(string IdentityKey, string Path, long PositionMs,
+    long? DurationMs, bool Finished = false, TrackPreference? AudioTrack = null,
+    TrackPreference? SubtitleTrack = null, long SubtitleDelayMs = 0,
+    long AudioDelayMs = 0) {
+    /// <summary>
+    /// SubtitleDelayMs maps to the native subDelayMs field. FromNative maps it back the same
+    /// way.
+    /// </summary>
+    internal uniffi.player.WatchProgressRecord ToNative() =>
+        new uniffi.player.WatchProgressRecord(IdentityKey, Path, PositionMs, DurationMs, Finished,
+            AudioTrack?.ToNative(), SubtitleTrack?.ToNative(), SubtitleDelayMs, AudioDelayMs);
+
+    internal static WatchProgress FromNative(uniffi.player.WatchProgressRecord value) =>
+        new WatchProgress(value.identityKey, value.path, value.positionMs, value.durationMs,
+            value.finished, TrackPreference.FromNative(value.audioTrack),
+            TrackPreference.FromNative(value.subtitleTrack), value.subDelayMs,
+            value.audioDelayMs);
+}
+
 public sealed record HistoryItem(WatchProgress Progress, long UpdatedMs);
 
 public sealed record LibraryFolder(long Id, string Path, byte[]? Bookmark);
