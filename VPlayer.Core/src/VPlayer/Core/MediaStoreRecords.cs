@@ -1,6 +1,5 @@
 namespace VPlayer.Core;
 
-using System.Text.Json;
 using uniffi.player;
 
 public sealed record WatchProgress(string IdentityKey, string Path, long PositionMs,

@@ -1,11 +1,4 @@
-using System.Buffers.Binary;
-using System.Runtime.InteropServices;
-using System.Text.Json;
-using System.Threading.Channels;
 using uniffi.player;
-using NativeDisplayEnvironment = uniffi.player.DisplayEnvironment;
-using NativeSubtitleCue = uniffi.player.SubtitleCue;
-using NativePlayerEvent = uniffi.player.PlayerEvent;
 
 namespace VPlayer.Core;
 

@@ -1,6 +1,3 @@
-using System.Collections.Concurrent;
-using System.Runtime.InteropServices;
-
 namespace VPlayer.Core;
 
 public sealed class VPlayer : IDisposable
@@ -20,7 +17,7 @@ public sealed class VPlayer : IDisposable
 
 	public VPlayer(PlayerConfiguration? configuration = null, System.Threading.SynchronizationContext? callbackContext = null)
 	{
-		var settings = configuration ?? new PlayerConfiguration(null, 536870912);
+		var settings = configuration ?? new PlayerConfiguration();
 		// With no current context this stays null. Publish then runs handlers inline on the native
 		// thread that raised them.
 		callbacks = callbackContext ?? System.Threading.SynchronizationContext.Current!;
@@ -59,7 +56,7 @@ public sealed class VPlayer : IDisposable
 		{
 			var value = player.Stats();
 			var activity = value.enhancement;
-			var playbackStats = new PlaybackStats(
+			return new PlaybackStats(
 				value.decodeMode, value.videoCodec, value.audioCodec, value.width, value.height, value.fps,
 				value.renderedFrames, value.droppedFrames, value.avSyncMs, value.colorOutput, value.dolbyVision)
 			{
@@ -87,7 +84,6 @@ public sealed class VPlayer : IDisposable
 					activity.chromaBypassedFormat,
 					activity.failedHooks)
 			};
-			return playbackStats;
 		}
 	}
 

@@ -181,7 +181,7 @@ namespace uniffi.player
 
         public bool Remove(ulong handle) {
             // Removing an unknown handle returns false and does not throw.
-            return Remove(handle, out T result);
+            return Remove(handle, out _);
         }
 
         public bool Remove(ulong handle, out T result)

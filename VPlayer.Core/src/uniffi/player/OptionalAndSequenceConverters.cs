@@ -34,8 +34,7 @@ class FfiConverterOptionalTypeMediaSource: FfiConverterRustBuffer<MediaSource?> 
         if (value == null) {
             return 1;
         } else {
-            // The null case has already returned, so this cast never sees null.
-            return 1 + FfiConverterTypeMediaSource.INSTANCE.AllocationSize((MediaSource)value);
+            return 1 + FfiConverterTypeMediaSource.INSTANCE.AllocationSize(value);
         }
     }
 
@@ -45,7 +44,7 @@ class FfiConverterOptionalTypeMediaSource: FfiConverterRustBuffer<MediaSource?> 
         } else {
             // The tag comes first and the record second, the order in which Read consumes them.
             stream.WriteByte(1);
-            FfiConverterTypeMediaSource.INSTANCE.Write((MediaSource)value, stream);
+            FfiConverterTypeMediaSource.INSTANCE.Write(value, stream);
         }
     }
 
@@ -74,7 +73,7 @@ class FfiConverterOptionalTypeSegmentAvailability: FfiConverterRustBuffer<Segmen
         if (value == null) {
             return 1;
         } else {
-            return 1 + FfiConverterTypeSegmentAvailability.INSTANCE.AllocationSize((SegmentAvailability)value);
+            return 1 + FfiConverterTypeSegmentAvailability.INSTANCE.AllocationSize(value);
         }
     }
 
@@ -83,7 +82,7 @@ class FfiConverterOptionalTypeSegmentAvailability: FfiConverterRustBuffer<Segmen
             stream.WriteByte(0);
         } else {
             stream.WriteByte(1);
-            FfiConverterTypeSegmentAvailability.INSTANCE.Write((SegmentAvailability)value, stream);
+            FfiConverterTypeSegmentAvailability.INSTANCE.Write(value, stream);
         }
     }
 
@@ -107,7 +106,7 @@ class FfiConverterOptionalTypeTrackPreference: FfiConverterRustBuffer<TrackPrefe
         if (value == null) {
             return 1;
         } else {
-            return 1 + FfiConverterTypeTrackPreference.INSTANCE.AllocationSize((TrackPreference)value);
+            return 1 + FfiConverterTypeTrackPreference.INSTANCE.AllocationSize(value);
         }
     }
 
@@ -118,7 +117,7 @@ class FfiConverterOptionalTypeTrackPreference: FfiConverterRustBuffer<TrackPrefe
             // Read treats this byte only as "not zero", so 1 is the value that must be written
             // here.
             stream.WriteByte(1);
-            FfiConverterTypeTrackPreference.INSTANCE.Write((TrackPreference)value, stream);
+            FfiConverterTypeTrackPreference.INSTANCE.Write(value, stream);
         }
     }
 
@@ -143,7 +142,7 @@ class FfiConverterOptionalTypeWatchProgressRecord: FfiConverterRustBuffer<WatchP
             return 1;
         } else {
             // Null costs one byte, and a present record costs one byte more than its own encoding.
-            return 1 + FfiConverterTypeWatchProgressRecord.INSTANCE.AllocationSize((WatchProgressRecord)value);
+            return 1 + FfiConverterTypeWatchProgressRecord.INSTANCE.AllocationSize(value);
         }
     }
 
@@ -152,7 +151,7 @@ class FfiConverterOptionalTypeWatchProgressRecord: FfiConverterRustBuffer<WatchP
             stream.WriteByte(0);
         } else {
             stream.WriteByte(1);
-            FfiConverterTypeWatchProgressRecord.INSTANCE.Write((WatchProgressRecord)value, stream);
+            FfiConverterTypeWatchProgressRecord.INSTANCE.Write(value, stream);
         }
     }
 

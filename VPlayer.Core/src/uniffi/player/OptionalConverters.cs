@@ -12,7 +12,7 @@ internal class FfiConverterOptionalInt32: FfiConverterRustBuffer<int?> {
 
     public override int? Read(BigEndianStream stream) {
         // Only a zero byte means absent. Any other byte value is read as present, not just 1.
-        if (stream.ReadByte() == (byte)0) {
+        if (stream.ReadByte() == 0) {
             return null;
         }
         // The inner read starts right after the presence byte, so the byte must be consumed before
@@ -32,10 +32,10 @@ internal class FfiConverterOptionalInt32: FfiConverterRustBuffer<int?> {
 
     public override void Write(int? value, BigEndianStream stream) {
         if (value == null) {
-            stream.WriteByte((byte)0);
+            stream.WriteByte(0);
         } else {
             // The presence byte goes first because Read checks it before reading any payload.
-            stream.WriteByte((byte)1);
+            stream.WriteByte(1);
             FfiConverterInt32.INSTANCE.Write((int)value, stream);
         }
     }
@@ -49,7 +49,7 @@ internal class FfiConverterOptionalUInt64: FfiConverterRustBuffer<ulong?> {
     public static FfiConverterOptionalUInt64 INSTANCE = new FfiConverterOptionalUInt64();
 
     public override ulong? Read(BigEndianStream stream) {
-        if (stream.ReadByte() == (byte)0) {
+        if (stream.ReadByte() == 0) {
             return null;
         }
         return FfiConverterUInt64.INSTANCE.Read(stream);
@@ -65,9 +65,9 @@ internal class FfiConverterOptionalUInt64: FfiConverterRustBuffer<ulong?> {
 
     public override void Write(ulong? value, BigEndianStream stream) {
         if (value == null) {
-            stream.WriteByte((byte)0);
+            stream.WriteByte(0);
         } else {
-            stream.WriteByte((byte)1);
+            stream.WriteByte(1);
             FfiConverterUInt64.INSTANCE.Write((ulong)value, stream);
         }
     }
@@ -81,7 +81,7 @@ internal class FfiConverterOptionalInt64: FfiConverterRustBuffer<long?> {
     public static FfiConverterOptionalInt64 INSTANCE = new FfiConverterOptionalInt64();
 
     public override long? Read(BigEndianStream stream) {
-        if (stream.ReadByte() == (byte)0) {
+        if (stream.ReadByte() == 0) {
             return null;
         }
         return FfiConverterInt64.INSTANCE.Read(stream);
@@ -97,9 +97,9 @@ internal class FfiConverterOptionalInt64: FfiConverterRustBuffer<long?> {
 
     public override void Write(long? value, BigEndianStream stream) {
         if (value == null) {
-            stream.WriteByte((byte)0);
+            stream.WriteByte(0);
         } else {
-            stream.WriteByte((byte)1);
+            stream.WriteByte(1);
             FfiConverterInt64.INSTANCE.Write((long)value, stream);
         }
     }
@@ -113,7 +113,7 @@ internal class FfiConverterOptionalFloat : FfiConverterRustBuffer<float?> {
     public static FfiConverterOptionalFloat INSTANCE = new FfiConverterOptionalFloat();
 
     public override float? Read(BigEndianStream stream) {
-        if (stream.ReadByte() == (byte)0) {
+        if (stream.ReadByte() == 0) {
             return null;
         }
         return FfiConverterFloat.INSTANCE.Read(stream);
@@ -129,9 +129,9 @@ internal class FfiConverterOptionalFloat : FfiConverterRustBuffer<float?> {
 
     public override void Write(float? value, BigEndianStream stream) {
         if (value == null) {
-            stream.WriteByte((byte)0);
+            stream.WriteByte(0);
         } else {
-            stream.WriteByte((byte)1);
+            stream.WriteByte(1);
             FfiConverterFloat.INSTANCE.Write((float)value, stream);
         }
     }
@@ -146,7 +146,7 @@ internal class FfiConverterOptionalBoolean: FfiConverterRustBuffer<bool?> {
     public static FfiConverterOptionalBoolean INSTANCE = new FfiConverterOptionalBoolean();
 
     public override bool? Read(BigEndianStream stream) {
-        if (stream.ReadByte() == (byte)0) {
+        if (stream.ReadByte() == 0) {
             return null;
         }
         return FfiConverterBoolean.INSTANCE.Read(stream);
@@ -162,9 +162,9 @@ internal class FfiConverterOptionalBoolean: FfiConverterRustBuffer<bool?> {
 
     public override void Write(bool? value, BigEndianStream stream) {
         if (value == null) {
-            stream.WriteByte((byte)0);
+            stream.WriteByte(0);
         } else {
-            stream.WriteByte((byte)1);
+            stream.WriteByte(1);
             FfiConverterBoolean.INSTANCE.Write((bool)value, stream);
         }
     }
@@ -179,7 +179,7 @@ internal class FfiConverterOptionalString: FfiConverterRustBuffer<String?> {
     public static FfiConverterOptionalString INSTANCE = new FfiConverterOptionalString();
 
     public override String? Read(BigEndianStream stream) {
-        if (stream.ReadByte() == (byte)0) {
+        if (stream.ReadByte() == 0) {
             return null;
         }
         return FfiConverterString.INSTANCE.Read(stream);
@@ -195,9 +195,9 @@ internal class FfiConverterOptionalString: FfiConverterRustBuffer<String?> {
 
     public override void Write(String? value, BigEndianStream stream) {
         if (value == null) {
-            stream.WriteByte((byte)0);
+            stream.WriteByte(0);
         } else {
-            stream.WriteByte((byte)1);
+            stream.WriteByte(1);
             FfiConverterString.INSTANCE.Write(value, stream);
         }
     }
@@ -211,7 +211,7 @@ internal class FfiConverterOptionalByteArray: FfiConverterRustBuffer<byte[]?> {
     public static FfiConverterOptionalByteArray INSTANCE = new FfiConverterOptionalByteArray();
 
     public override byte[]? Read(BigEndianStream stream) {
-        if (stream.ReadByte() == (byte)0) {
+        if (stream.ReadByte() == 0) {
             return null;
         }
         return FfiConverterByteArray.INSTANCE.Read(stream);
@@ -227,9 +227,9 @@ internal class FfiConverterOptionalByteArray: FfiConverterRustBuffer<byte[]?> {
 
     public override void Write(byte[]? value, BigEndianStream stream) {
         if (value == null) {
-            stream.WriteByte((byte)0);
+            stream.WriteByte(0);
         } else {
-            stream.WriteByte((byte)1);
+            stream.WriteByte(1);
             FfiConverterByteArray.INSTANCE.Write(value, stream);
         }
     }
@@ -244,7 +244,7 @@ internal class FfiConverterOptionalTypeUrlRefreshProvider: FfiConverterRustBuffe
     public static FfiConverterOptionalTypeUrlRefreshProvider INSTANCE = new FfiConverterOptionalTypeUrlRefreshProvider();
 
     public override UrlRefreshProvider? Read(BigEndianStream stream) {
-        if (stream.ReadByte() == (byte)0) {
+        if (stream.ReadByte() == 0) {
             return null;
         }
         return FfiConverterTypeUrlRefreshProvider.INSTANCE.Read(stream);
@@ -260,9 +260,9 @@ internal class FfiConverterOptionalTypeUrlRefreshProvider: FfiConverterRustBuffe
 
     public override void Write(UrlRefreshProvider? value, BigEndianStream stream) {
         if (value == null) {
-            stream.WriteByte((byte)0);
+            stream.WriteByte(0);
         } else {
-            stream.WriteByte((byte)1);
+            stream.WriteByte(1);
             FfiConverterTypeUrlRefreshProvider.INSTANCE.Write(value, stream);
         }
     }
@@ -276,7 +276,7 @@ internal class FfiConverterOptionalTypeEnhancementActivity: FfiConverterRustBuff
     public static FfiConverterOptionalTypeEnhancementActivity INSTANCE = new FfiConverterOptionalTypeEnhancementActivity();
 
     public override EnhancementActivity? Read(BigEndianStream stream) {
-        if (stream.ReadByte() == (byte)0) {
+        if (stream.ReadByte() == 0) {
             return null;
         }
         return FfiConverterTypeEnhancementActivity.INSTANCE.Read(stream);
@@ -292,9 +292,9 @@ internal class FfiConverterOptionalTypeEnhancementActivity: FfiConverterRustBuff
 
     public override void Write(EnhancementActivity? value, BigEndianStream stream) {
         if (value == null) {
-            stream.WriteByte((byte)0);
+            stream.WriteByte(0);
         } else {
-            stream.WriteByte((byte)1);
+            stream.WriteByte(1);
             FfiConverterTypeEnhancementActivity.INSTANCE.Write(value, stream);
         }
     }
@@ -308,7 +308,7 @@ internal class FfiConverterOptionalTypeHistoryItem: FfiConverterRustBuffer<Histo
     public static FfiConverterOptionalTypeHistoryItem INSTANCE = new FfiConverterOptionalTypeHistoryItem();
 
     public override HistoryItem? Read(BigEndianStream stream) {
-        if (stream.ReadByte() == (byte)0) {
+        if (stream.ReadByte() == 0) {
             return null;
         }
         return FfiConverterTypeHistoryItem.INSTANCE.Read(stream);
@@ -324,9 +324,9 @@ internal class FfiConverterOptionalTypeHistoryItem: FfiConverterRustBuffer<Histo
 
     public override void Write(HistoryItem? value, BigEndianStream stream) {
         if (value == null) {
-            stream.WriteByte((byte)0);
+            stream.WriteByte(0);
         } else {
-            stream.WriteByte((byte)1);
+            stream.WriteByte(1);
             FfiConverterTypeHistoryItem.INSTANCE.Write(value, stream);
         }
     }
@@ -340,7 +340,7 @@ internal class FfiConverterOptionalTypeMediaInfo: FfiConverterRustBuffer<MediaIn
     public static FfiConverterOptionalTypeMediaInfo INSTANCE = new FfiConverterOptionalTypeMediaInfo();
 
     public override MediaInfo? Read(BigEndianStream stream) {
-        if (stream.ReadByte() == (byte)0) {
+        if (stream.ReadByte() == 0) {
             return null;
         }
         return FfiConverterTypeMediaInfo.INSTANCE.Read(stream);
@@ -356,9 +356,9 @@ internal class FfiConverterOptionalTypeMediaInfo: FfiConverterRustBuffer<MediaIn
 
     public override void Write(MediaInfo? value, BigEndianStream stream) {
         if (value == null) {
-            stream.WriteByte((byte)0);
+            stream.WriteByte(0);
         } else {
-            stream.WriteByte((byte)1);
+            stream.WriteByte(1);
             FfiConverterTypeMediaInfo.INSTANCE.Write(value, stream);
         }
     }

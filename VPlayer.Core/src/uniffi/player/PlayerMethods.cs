@@ -12,8 +12,8 @@ namespace uniffi.player {
         public override Dictionary<string, string> Read(BigEndianStream stream) {
             var len = stream.ReadInt();
             var result = new Dictionary<string, string>(len);
-            var keyReader = (BigEndianStream stream) => (string) FfiConverterString.INSTANCE.Read(stream);
-            var valueReader = (BigEndianStream stream) => (string) FfiConverterString.INSTANCE.Read(stream);
+            var keyReader = (BigEndianStream stream) => FfiConverterString.INSTANCE.Read(stream);
+            var valueReader = (BigEndianStream stream) => FfiConverterString.INSTANCE.Read(stream);
             for (int i = 0; i < len; i++) {
                 var key = keyReader(stream);
                 var value = valueReader(stream);
@@ -34,8 +34,8 @@ namespace uniffi.player {
                 return 4;
             }
             var keyAllocationSizeFn = (string item) => FfiConverterString.INSTANCE.AllocationSize(item);
-            var kValueAllocationSizeFn = (string item) => FfiConverterString.INSTANCE.AllocationSize(item);
-            var spaceForMap = value.Sum(item => keyAllocationSizeFn(item.Key) + kValueAllocationSizeFn(item.Value));
+            var valueAllocationSizeFn = (string item) => FfiConverterString.INSTANCE.AllocationSize(item);
+            var spaceForMap = value.Sum(item => keyAllocationSizeFn(item.Key) + valueAllocationSizeFn(item.Value));
             return 4 + spaceForMap;
         }
 
@@ -47,8 +47,8 @@ namespace uniffi.player {
                 return;
             }
             stream.WriteInt(value.Count);
-            var keyWriter = (string item, BigEndianStream stream) => FfiConverterString.INSTANCE.Write((string) item, stream);
-            var valueWriter = (string item, BigEndianStream stream) => FfiConverterString.INSTANCE.Write((string) item, stream);
+            var keyWriter = (string item, BigEndianStream stream) => FfiConverterString.INSTANCE.Write(item, stream);
+            var valueWriter = (string item, BigEndianStream stream) => FfiConverterString.INSTANCE.Write(item, stream);
             // Each key is written directly before its value, matching the alternating order that
             // Read expects.
             foreach (var (key, value_) in value) {
