@@ -16,7 +16,6 @@ namespace VPlayer.UI.WinUI;
 internal sealed class CustomShaderControl : StackPanel
 {
     private readonly Func<IReadOnlyList<CustomShaderSettings>> read;
-    private readonly Func<IReadOnlyList<CustomShaderSettings>, System.Threading.Tasks.Task<IReadOnlyList<CustomShaderSettings>?>> import;
     private readonly Action<IReadOnlyList<CustomShaderSettings>> apply;
     private readonly Func<string, string> text;
     private readonly bool settingsLayout;
@@ -32,7 +31,7 @@ internal sealed class CustomShaderControl : StackPanel
         Func<IReadOnlyList<CustomShaderSettings>, System.Threading.Tasks.Task<IReadOnlyList<CustomShaderSettings>?>> import,
         Action<IReadOnlyList<CustomShaderSettings>> apply, Func<string, string> text, bool settingsLayout = false)
     {
-        this.read = read; this.import = import; this.apply = apply; this.text = text;
+        this.read = read; this.apply = apply; this.text = text;
         this.settingsLayout = settingsLayout;
         Spacing = 6;
         var add = new Button { Content = text("ImportCustomShaders"), Tag = "ImportCustomShaders" };

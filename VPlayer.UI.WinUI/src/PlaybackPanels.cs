@@ -133,7 +133,7 @@ internal sealed class PlaybackPanels(VPlayerStage stage)
         }
         // Falls back to "Off" when no track matched. This runs before the handler below is
         // attached, so the initial selection never calls change.
-        if (result.SelectedIndex < 0 & off) result.SelectedIndex = 0;
+        if (result.SelectedIndex < 0 && off) result.SelectedIndex = 0;
         result.SelectionChanged += (_, _) => change((result.SelectedItem as ComboBoxItem)?.Tag as long?);
         return result;
     }

@@ -80,7 +80,7 @@ public sealed partial class VPlayerStage
         singleClick.Start();
     }
 
-    private void DoubleTapped(object sender, DoubleTappedRoutedEventArgs args)
+    private void VideoDoubleTapped(object sender, DoubleTappedRoutedEventArgs args)
     {
         if (miniPlayer) return;
         singleClick.Stop();

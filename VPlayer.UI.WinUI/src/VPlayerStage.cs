@@ -180,7 +180,7 @@ public sealed partial class VPlayerStage : Grid, IDisposable
         contextMenu.Closed += FlyoutClosed;
         videoInput.ContextFlyout = contextMenu;
         videoInput.Tapped += SingleTapped;
-        videoInput.DoubleTapped += DoubleTapped;
+        videoInput.DoubleTapped += VideoDoubleTapped;
         videoInput.PointerWheelChanged += Wheel;
         PointerReleased += ShowVideoContextMenu;
         videoInput.PointerMoved += PointerActivity;
@@ -273,7 +273,7 @@ public sealed partial class VPlayerStage : Grid, IDisposable
         label.Foreground = new SolidColorBrush(Colors.White);
         label.FontSize = 12;
         label.TextTrimming = TextTrimming.CharacterEllipsis;
-        var pill = new Border
+        return new Border
         {
             Child = label,
             HorizontalAlignment = alignment,
@@ -282,7 +282,6 @@ public sealed partial class VPlayerStage : Grid, IDisposable
             CornerRadius = new(10),
             Background = new SolidColorBrush(Color.FromArgb(0xB4, 0, 0, 0))
         };
-        return pill;
     }
 
     private void UpdateCompareDivider()
@@ -636,7 +635,7 @@ public sealed partial class VPlayerStage : Grid, IDisposable
         // upper end open.
         var next = Math.Clamp(Player.Position.PositionMs + distance, 0, duration > 0 ? duration : long.MaxValue);
         Player.Seek(next, SeekMode.Exact);
-        ShowNotice(VPlayer.UI.WinUI.TimelineScrubber.FormatTime(next));
+        ShowNotice(TimelineScrubber.FormatTime(next));
     }
 
     private void KeyPressed(object sender, KeyRoutedEventArgs args) => HandlePlaybackKey(args);
@@ -816,7 +815,7 @@ public sealed partial class VPlayerStage : Grid, IDisposable
     private void PositionChanged(long ms) => OnUi(() =>
     {
         Timeline.SetPosition(ms);
-        clock.Text = VPlayer.UI.WinUI.TimelineScrubber.FormatTime(ms) + " / " + VPlayer.UI.WinUI.TimelineScrubber.FormatTime(duration);
+        clock.Text = TimelineScrubber.FormatTime(ms) + " / " + TimelineScrubber.FormatTime(duration);
         if (StatisticsVisible) stats.Update(Player.Stats, Text);
     });
 

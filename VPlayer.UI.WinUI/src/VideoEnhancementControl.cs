@@ -10,8 +10,6 @@ namespace VPlayer.UI.WinUI;
 
 internal sealed class VideoEnhancementControl : StackPanel
 {
-    private readonly Func<VideoRenderSettings> read;
-    private readonly Action<VideoRenderSettings> apply;
     private readonly Func<string, string> text;
     private readonly ComboBox upscaler, deband;
     private readonly Slider sharpen, clarity;
@@ -27,8 +25,6 @@ internal sealed class VideoEnhancementControl : StackPanel
 
     internal VideoEnhancementControl(Func<VideoRenderSettings> read, Action<VideoRenderSettings> apply, Func<string, string> text, bool settingsLayout = false, Func<EnhancementActivity>? getActivity = null)
     {
-        this.read = read;
-        this.apply = apply;
         this.text = text;
         Spacing = 8;
         upscaler = Choices<UpscalerPreset>("Upscaler", "Upscaler");
@@ -50,7 +46,7 @@ internal sealed class VideoEnhancementControl : StackPanel
                 // The card row already shows the label, so the header is dropped and the
                 // automation name carries it instead.
                 choice.Item1.Header = null;
-                choice.Item1.MinWidth = 200;
+                choice.Item1.MinWidth = SettingsCard.ChoiceWidth;
             }
             SettingsCard.UseStyle(hint, "VPlayerSettingsSecondaryStyle");
             var sharpenCard = StrengthCard(sharpen, strength);
