@@ -5,7 +5,6 @@ using System.Text;
 using System.Collections.Generic;
 using System.Buffers.Binary;
 using System.Runtime.CompilerServices;
-using UniffiRustArcPtr = nint;
 /// <summary>
 /// Base of the nested event records. Hosts tell event kinds apart by runtime type, which is also
 /// what equality and hashing key on.

@@ -3,25 +3,6 @@ namespace uniffi.player;
 using System;
 using System.Runtime.CompilerServices;
 
-/**
- * Typealias from the type name used in the UDL file to the builtin type.  This
- * is needed because the UDL type name is used in function/method signatures.
- */
-using u32 = System.UInt32;
-
-/**
- * Typealias from the type name used in the UDL file to the custom type.  This
- * is needed because the UDL type name is used in function/method signatures,
- * but it is not a separate type in this bindings.
- */
-using TrackId = System.String;
-
-/**
- * Typealias from the type name used in the UDL file to the custom type.  This
- * is needed because the UDL type name is used in function/method signatures,
- * but it is not a separate type in this bindings.
- */
-using NativeHandle = System.UInt64;
 /// <summary>
 /// Playback state exchanged with the native engine. The converter below fixes the field order on
 /// the wire. The default of null on secondarySubtitleId applies only to C# callers; Read always
